@@ -17,8 +17,8 @@ using UnityEngine.SceneManagement;
 	
 	// Update is called once per frame
 	void Update () {
-		// GetKey holds true each frame Escape is down, so exit may repeat.
-		if (Input.GetKey(KeyCode.Escape)) {
+		// GetKeyDown is true only on the frame Escape is pressed, so one press exits once.
+		if (Input.GetKeyDown(KeyCode.Escape)) {
 			ExitLittleGame ();
 		}
 	}
@@ -61,7 +61,8 @@ using UnityEngine.SceneManagement;
 
 	public void SmartBanner()
 	{
-     
+		if (MobileAdsManager.Instance)
+			MobileAdsManager.Instance.ShowBannerAds(TextAnchor.UpperCenter);
 	}
     private void  OnDestroy()
     {

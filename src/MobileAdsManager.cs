@@ -377,11 +377,12 @@ public class MobileAdsManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Unlike the interstitial path, a failed load leaves IsRewardAdLoading set. New loads then
-    /// wait for a close or for 600 seconds.
+    /// As on the interstitial path, a failed load clears IsRewardAdLoading, so the next request
+    /// retries at once instead of waiting 600 seconds.
     /// </summary>
     public void HandleRewardedAdFailedToLoad(object sender, AdErrorEventArgs args)
     {
+        IsRewardAdLoading = false;
         MonoBehaviour.print(
             "HandleRewardedAdFailedToLoad event received with message: "
                              + args.Message);

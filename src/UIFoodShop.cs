@@ -100,7 +100,7 @@ public class UIFoodShop : MonoBehaviour
             if(UIHUD.instance)
     			UIHUD.Show();
 
-            if(PlayerStateManager.instance && PlayerStateManager.instance.GetCurrentRoom() == PlayerStateManager.Room.Outdoors)
+            if(PlayerStateManager.instance && PlayerStateManager.instance.GetCurrentRoom() == PlayerStateManager.Room.OutDoor)
             {
                 if(UIOutDoor.instance)
                 {

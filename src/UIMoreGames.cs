@@ -23,7 +23,20 @@ public class UIMoreGames : MonoBehaviour
 	
 	private void DelayShow()
 	{
-
+		// One panel at random; ClickDownLoad opens its link. The buttons come after a short delay.
+		CurrentIndex2 = Random.Range(0, MorePanel.Length);
+		for (int i = 0; i < MorePanel.Length; i++)
+			MorePanel[i].SetActive(i == CurrentIndex2);
+		PlayerPrefsKey.IsShowNativeMore = true;
+		ClickButton.SetActive(false);
+		CloseButton.SetActive(false);
+		Invoke("ShowButtons", 1f);
+	}
+	
+	private void ShowButtons()
+	{
+		ClickButton.SetActive(true);
+		CloseButton.SetActive(true);
 	}
 	
 	public void ClickDownLoad()

@@ -147,9 +147,8 @@ public class UIUpgrade : MonoBehaviour {
 			_currentLevelReward.text = "+" + playerstatemanager.GetLevelReward(_level - 1);
 		}
 		else {
-			// A preview pays nothing and shows GetLevelReward(_level), one index above the paid
-			// path.
-			_currentLevelReward.text = "+" + playerstatemanager.GetLevelReward(_level);
+			// A preview pays nothing and shows the same reward as the paid path.
+			_currentLevelReward.text = "+" + playerstatemanager.GetLevelReward(_level - 1);
 		}
 		if(_level <= PlayerPrefsKey.GetGameCurrentLevelData()) {
 			_currentlock.text = "UnLocked";

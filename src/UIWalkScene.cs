@@ -193,7 +193,7 @@ public class UIWalkScene : MonoBehaviour
                 {
                     // Basketball and soccer each have their own one-time flag. The ad gate applies
                     // only when an ad is ready.
-                    if (BallSet.CurrentType == BallControl.BallType.Normal && PlayerPrefs.GetInt("ActionBasket", 0) == 0)
+                    if (BallSet.CurrentType == BallControl.BallType.Basket && PlayerPrefs.GetInt("ActionBasket", 0) == 0)
                     {
                         ActionName = "Basket";
                         AdsPanel.SetActive(true);
@@ -212,7 +212,7 @@ public class UIWalkScene : MonoBehaviour
             PickButton.SetActive(false);
             ThrowButton.SetActive(true);
 
-            if(BallSet.CurrentType == BallControl.BallType.Normal)
+            if(BallSet.CurrentType == BallControl.BallType.Basket)
             {
                 BallSet.Pick(PlayerTrans, PlayerSet.BasketBallPos);
             }

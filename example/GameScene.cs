@@ -1,0 +1,5 @@
+// Placeholder: being written.
+public static class GameScene
+{
+    public static void Build() { }
+}

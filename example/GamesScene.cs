@@ -1,0 +1,5 @@
+// Placeholder: being written.
+public static class GamesScene
+{
+    public static void Build() { }
+}

@@ -1,0 +1,5 @@
+// Placeholder: being written.
+public static class MusicScene
+{
+    public static void Build() { }
+}

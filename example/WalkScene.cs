@@ -1,0 +1,5 @@
+// Placeholder: being written.
+public static class WalkScene
+{
+    public static void Build() { }
+}

@@ -1,0 +1,15 @@
+// Stand-in for InControl's TouchManager: whether the on-screen touch controls are on.
+using UnityEngine;
+
+namespace InControl
+{
+    public static class TouchManager
+    {
+        public static bool ControlsEnabled = true;
+
+        static TouchManager()
+        {
+            Engine.ResetHooks.Add(() => ControlsEnabled = true);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+// Base of the tests: every test starts on a reset engine with the game's static state back to its start.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        Engine.Reset();
+        foreach (var type in typeof(UIHUD).Assembly.GetTypes().Where(t => !t.Name.Contains("<") && !t.IsGenericTypeDefinition))
+        {
+            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<")) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            type.TypeInitializer?.Invoke(null, null);
+        }
+        Application.productName = Application.DefaultProductName;
+        Engine.SceneBuilder = Scenes.Build;
+    }
+
+    /// <summary>Loads the scene and runs its first frame, as the example's `scene` command does.</summary>
+    protected static void Load(string scene) => Host.LoadScene(scene);
+
+    protected static GameObject Find(string path) => Host.Find(path);
+    protected static T Get<T>(string path) => Host.Find(path).GetComponent<T>();
+    protected static void Tap(string path, string method = null, string arg = null) => Host.Tap(path, method, arg);
+    protected static void Wait(float seconds) => Host.Wait(seconds);
+}
