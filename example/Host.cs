@@ -46,9 +46,11 @@ public static class Host
         }
     }
 
+    /// <summary>Loads the scene at the end of a frame, then runs its first frame (Start, then Update).</summary>
     public static void LoadScene(string name)
     {
         SceneManager.LoadScene(name);
+        Engine.Step();
         Engine.Step();
     }
 
@@ -178,10 +180,13 @@ public static class Host
                 case UnityEngine.UI.Text t: w.Write($", text \"{t.text}\""); break;
                 case UnityEngine.UI.Image i: w.Write($", image fill {i.fillAmount:F2}"); break;
                 case Animator a: w.Write($", animator state {a.CurrentState}"); break;
-                case Renderer r: w.Write($", renderer {(r.enabled ? "on" : "off")} material \"{r.sharedMaterial?.name}\""); break;
+                case Renderer r: w.Write($", renderer {(r.enabled ? "on" : "off")} material \"{r.sharedMaterial?.name}\"" + (r.sharedMaterial?.mainTexture != null ? $" texture \"{r.sharedMaterial.mainTexture.name}\"" : "")); break;
+                case CrazyMinnow.SALSA.RandomEyes3D e: w.Write($", face \"{e.ShownShape}\"" + (e.CustomShapeRandom ? " (random)" : "")); break;
             }
         }
         w.Write($", position {go.transform.position}");
+        if (go.transform.childCount > 0)
+            w.Write(", children: " + string.Join(", ", go.transform.Cast<Transform>().Select(t => t.name + (t.gameObject.activeSelf ? "" : " (inactive)"))));
         return w.ToString();
     }
 }
