@@ -179,12 +179,15 @@ public static class Host
                 case UIButton b: w.Write($", button \"{b.normalSprite}\""); break;
                 case UnityEngine.UI.Text t: w.Write($", text \"{t.text}\""); break;
                 case UnityEngine.UI.Image i: w.Write($", image fill {i.fillAmount:F2}"); break;
-                case Animator a: w.Write($", animator state {a.CurrentState}"); break;
+                case Animator a: w.Write($", animator {(a.enabled ? "" : "off, ")}state {a.CurrentState}"); break;
+                case Rigidbody r: w.Write($", velocity {r.velocity}"); break;
+                case AudioSource a: w.Write($", sound \"{a.lastPlayed?.name}\""); break;
+                case ParticleSystem p: w.Write(p.isPlaying ? ", particles playing" : ", particles stopped"); break;
                 case Renderer r: w.Write($", renderer {(r.enabled ? "on" : "off")} material \"{r.sharedMaterial?.name}\"" + (r.sharedMaterial?.mainTexture != null ? $" texture \"{r.sharedMaterial.mainTexture.name}\"" : "")); break;
                 case CrazyMinnow.SALSA.RandomEyes3D e: w.Write($", face \"{e.ShownShape}\"" + (e.CustomShapeRandom ? " (random)" : "")); break;
             }
         }
-        w.Write($", position {go.transform.position}");
+        w.Write($", position {go.transform.position}, rotation {go.transform.eulerAngles}");
         if (go.transform.childCount > 0)
             w.Write(", children: " + string.Join(", ", go.transform.Cast<Transform>().Select(t => t.name + (t.gameObject.activeSelf ? "" : " (inactive)"))));
         return w.ToString();

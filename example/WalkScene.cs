@@ -31,13 +31,14 @@ public static class WalkScene
         var soccerBall = BuildSoccerBall();
         BuildPitch(soccerBall);
 
-        // The fade overlay: the scene opens from black, and the pitch fades through it again.
+        // The fade overlay: the scene opens from black, and it stays for the pitch, which fades
+        // to black over 2 s (the move onto the pitch happens then) and back over 2 s.
         Make.With<FadeIn>("FadeIn", null, f =>
         {
             f.IsAutoStart = true;
             f.AutoDestroy = false;
-            f.FadeInTime = 0.5f;
-            f.Duration = 1f;
+            f.FadeInTime = 2f;
+            f.Duration = 2f;
         });
 
         // The camera rig follows the player while its marker renderer is on.

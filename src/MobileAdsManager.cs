@@ -219,7 +219,7 @@ public class MobileAdsManager : MonoBehaviour {
         // Clearing the flag here lets the next RequestInterstitial retry at once instead of
         // waiting 600 seconds.
         IsInterstitialLoading = false;
-        print("HandleInterstitialLoaded event received");
+        print("HandleInterstitialFailedToLoad event received");
     }
 
     public void HandleInterstitialClosed(object sender, EventArgs args)
