@@ -9,15 +9,22 @@ using Xunit;
 
 public abstract class GameTest
 {
+    // The game's static fields as its static constructors leave them, taken once before any test runs.
+    static readonly (FieldInfo field, object value)[] startValues = typeof(UIHUD).Assembly.GetTypes()
+        .Where(t => !t.Name.Contains("<") && !t.IsGenericTypeDefinition)
+        .SelectMany(t =>
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+            return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .Where(f => !f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<"));
+        })
+        .Select(f => (f, typeof(Delegate).IsAssignableFrom(f.FieldType) ? null : f.GetValue(null)))
+        .ToArray();
+
     protected GameTest()
     {
         Engine.Reset();
-        foreach (var type in typeof(UIHUD).Assembly.GetTypes().Where(t => !t.Name.Contains("<") && !t.IsGenericTypeDefinition))
-        {
-            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<")) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
-        }
+        foreach (var (field, value) in startValues) field.SetValue(null, value);
         Application.productName = Application.DefaultProductName;
         Engine.SceneBuilder = Scenes.Build;
     }
