@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     // The game's static fields as its static constructors leave them, taken once before any test runs.
     static readonly (FieldInfo field, object value)[] startValues = typeof(UIHUD).Assembly.GetTypes()
@@ -28,6 +28,9 @@ public abstract class GameTest
         Application.productName = Application.DefaultProductName;
         Engine.SceneBuilder = Scenes.Build;
     }
+
+    /// <summary>A script that threw during a frame fails the test, as an exception in Unity's console would show.</summary>
+    public void Dispose() => Assert.Empty(Engine.Errors.Select(e => e.GetType().Name + ": " + e.Message));
 
     /// <summary>Loads the scene and runs its first frame, as the example's `scene` command does.</summary>
     protected static void Load(string scene) => Host.LoadScene(scene);

@@ -98,7 +98,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 		public override void OnEnd ()
 		{		
 
-			targetTransform = null;
+			// Clears the target, not the shared variable, so the next OnStart targets the ball again.
+			targetTransform.Value = null;
 			targetPosition = Vector3.zero;
 		}
 	}
