@@ -105,7 +105,7 @@ public class FurnitureTests : GameTest
     [Fact]
     public void APuppysBedroomOpensItsOwnPanelAndReopeningResetsTheSelectedButton()
     {
-        Application.productName = "Cute Puppy";
+        Application.productName = "Example Puppy";
         Load("GameScene");
         Tap(Hud, "OpenBedRoomScene");
         Tap(Hud, "ButtonDecoration");
@@ -218,7 +218,7 @@ public class FurnitureTests : GameTest
     [Fact]
     public void ABirdTakesTheModelOfTheHighestLevelReachedAndGrowsOnlyAtAThreshold()
     {
-        Application.productName = "Cute Bird";
+        Application.productName = "Example Bird";
         PlayerPrefs.SetInt("GameLevel", 4);
         Load("GameScene");
         Assert.Equal("Pet", Child("RoomOutDoor/OutDoorPos"));
