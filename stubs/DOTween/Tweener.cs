@@ -20,7 +20,7 @@ namespace DG.Tweening
     {
         internal Transform target;
         internal float duration, delayLeft, elapsed;
-        internal bool started, killed, autoKill = true;
+        internal bool started, killed;
         internal TweenCallback onComplete;
         internal System.Action begin;          // captures the start value
         internal System.Action<float> sample;  // t on 0..1 (linear time); t == 1 sets the end value exactly
@@ -35,7 +35,7 @@ namespace DG.Tweening
 
         public Tweener OnComplete(TweenCallback action) { onComplete = action; return this; }
         public Tweener SetDelay(float delay) { delayLeft = delay; return this; }
-        public Tweener SetAutoKill(bool autoKillOnCompletion) { autoKill = autoKillOnCompletion; return this; }
+        public Tweener SetAutoKill(bool autoKillOnCompletion) => this;
         public Tweener SetLookAt(float lookAhead) { this.lookAhead = lookAhead; return this; }
 
         public Tweener SetOptions(AxisConstraint lockPosition, AxisConstraint lockRotation = AxisConstraint.None)
