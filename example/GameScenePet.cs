@@ -28,13 +28,13 @@ public static partial class GameScene
 
         var living = Room("RoomLiving", 100);
         p.LivingPos = Make.Object("LivingPos", living).transform;
-        p.LivingPet = LivingModel(p, Make.Object("Pet", p.LivingPos), "", "");
+        p.LivingPet = LivingModel(p, Make.Object("Pet", p.LivingPos), HatSuffix(p, 0), GlassesSuffix(p, 0));
         p.Sofas = FurnitureParent("Sofas", living, new Vector3(0, 0, 3), "SofaGray", "SofaBlue", "SofaKing");
 
         var kitchen = Room("RoomKitchen", 200);
         p.KitchenPos = Make.Object("KitchenPos", kitchen).transform;
         var kitchenPet = Make.Object("Pet", p.KitchenPos);
-        KitchenModel(kitchenPet, "", "");
+        KitchenModel(kitchenPet, HatSuffix(p, 0), GlassesSuffix(p, 0));
         p.Fridges = FurnitureParent("Fridges", kitchen, new Vector3(3, 0, 3), "FridgeWhite", "FridgeRed", "FridgeGold");
         var mouse = Make.Object("MouseZoon", kitchen);
         p.Mouse = Make.Add<MouseZoon>(mouse, m =>
@@ -53,7 +53,7 @@ public static partial class GameScene
         var bed = Room("RoomBed", 300);
         p.BedPos = Make.Object("BedPos", bed).transform;
         var bedPet = Make.Object("Pet", p.BedPos);
-        BedModel(bedPet, "", "");
+        BedModel(bedPet, HatSuffix(p, 0), GlassesSuffix(p, 0));
         p.BedPetBody = bedPet.GetComponentInChildren<SkinnedMeshRenderer>(true);
         p.BedPetAnimator = bedPet.GetComponent<Animator>();
         p.Beds = FurnitureParent("Beds", bed, new Vector3(0, 0, 2), "BedWood", "BedPink", "BedCastle");
@@ -64,12 +64,12 @@ public static partial class GameScene
 
         var dress = Room("RoomDress", 500);
         p.DressPos = Make.Object("DressPos", dress).transform;
-        p.DressPoint = DressModel(Make.Object("Pet", p.DressPos), "", "");
+        p.DressPoint = DressModel(Make.Object("Pet", p.DressPos), HatSuffix(p, 0), GlassesSuffix(p, 0));
 
         var bath = Room("RoomBath", 600);
         p.BathPos = Make.Object("BathPos", bath).transform;
         var bathPet = Make.Object("Pet", p.BathPos);
-        BathModel(p, bathPet, "", "");
+        BathModel(p, bathPet, HatSuffix(p, 0), GlassesSuffix(p, 0));
         p.Tubs = FurnitureParent("Tubs", bath, new Vector3(0, 0, 2), "TubWhite", "TubDuck", "TubGold");
         p.Bath = Make.With<BathRoomControl>("BathControl", bath, b =>
         {
@@ -116,7 +116,7 @@ public static partial class GameScene
         p.SoundPoint = soundPoint.transform;
         p.PrologueStart = start.transform;
         var pet = Make.Object("Pet", p.OutDoorPos);
-        p.OutDoorPet = OutDoorModel(p, pet, "", "");
+        p.OutDoorPet = OutDoorModel(p, pet, HatSuffix(p, 0), GlassesSuffix(p, 0));
 
         p.Drag = Make.With<CanDragPlayer>("DragControl", room, d => d.DragPlayerSet = pet.GetComponent<DragPlayerAni>());
         p.Houses = FurnitureParent("Houses", room, new Vector3(0, 0, 6),
@@ -259,7 +259,7 @@ public static partial class GameScene
         Make.Add<Animator>(model);
     }
 
-    /// <summary>The dress-room model: its dress points (skin and eye renderers), dress control, skin cycling and drag turning.</summary>
+    /// <summary>The dress-room model: its dress points (skin and eye renderers), dress control, skin cycling (on its own renderer) and drag turning.</summary>
     static PlayerDressPoint DressModel(GameObject model, string addHat, string addGlasses)
     {
         var hat = Make.Object("HatCollect", model);
@@ -269,7 +269,7 @@ public static partial class GameScene
         Dressed(model, addHat, addGlasses, hat, glasses, skin, eye);
         Make.Add<PlayerDressUp>(model, d =>
         {
-            d._meshrender = skin;
+            d._meshrender = Make.With<SkinnedMeshRenderer>("DressUpSkin", model);
             d._replace_dress_name = new[] { "Classic", "Spotted", "Golden", "Snow" };
             d._replace_dress_material = new Material[d._replace_dress_name.Length];
             for (int i = 0; i < d._replace_dress_name.Length; i++) d._replace_dress_material[i] = Make.Material("Dress" + d._replace_dress_name[i]);

@@ -170,14 +170,14 @@ public static partial class GameScene
 
         p.Hat = Collection("Hat", root, Furniture("Hat", "ButtonDressRoom", p.DressPoint.HatCollect, false,
             Entry("NoHat", 0, 1, "", true), Entry("Cap", 50, 1, "Hat/Cap"), Entry("Crown", 150, 5, "Hat/Crown")));
+        ((ReplacFurnitureReaction)p.Hat.reactions[0]).AddHat = HatSuffix(p, 0); // the scene's own model is id 0 (a bird's "_Small")
         p.Glasses = Collection("Glasses", root, Furniture("Glasses", "ButtonDressRoom", p.DressPoint.GlassesCollect, false,
             Entry("NoGlasses", 0, 1, "", true), Entry("Sunglasses", 60, 1, "Glasses/Sunglasses"), Entry("StarGlasses", 120, 9, "Glasses/Star")));
-        // A dog game's skins are breeds (names as PlayerChangeSet.GetPlayerId knows them). No skin
-        // starts selected: the scene's own dress model stays until a skin is picked (a selected dog
-        // skin would swap it for a breed model when the collection starts).
+        // A dog game's skins are breeds (names as PlayerChangeSet.GetPlayerId knows them); the first
+        // starts selected, so Back after a preview shows it again on the dress pet.
         p.Skin = p.PetType == PlayerAniController.PlayerType.Dog
             ? Collection("Skin", root, Furniture("Skin", "ButtonDressRoom", p.DressPoint.SkinCollect, false,
-                Entry("Basset", 0, 1, "Skin/Basset"), Entry("BullDog", 100, 1, "Skin/BullDog"), Entry("Cocker", 200, 5, "Skin/Cocker")))
+                Entry("Basset", 0, 1, "Skin/Basset", true), Entry("BullDog", 100, 1, "Skin/BullDog"), Entry("Cocker", 200, 5, "Skin/Cocker")))
             : Collection("Skin", root, Furniture("Skin", "ButtonDressRoom", p.DressPoint.SkinCollect, false,
                 Entry("Skin1", 0, 1, "Skin/Skin_1"), Entry("Skin2", 100, 1, "Skin/Skin_2"), Entry("Skin3", 200, 5, "Skin/Skin_3")));
         p.Eye = Collection("Eye", root, Furniture("Eye", "ButtonDressRoom", p.DressPoint.EyeCollect, false,

@@ -67,6 +67,8 @@ using UnityEngine.SceneManagement;
     private void  OnDestroy()
     {
         
+        if (MobileAdsManager.Instance)
+            MobileAdsManager.Instance.HideBannerAds();
 
     }
 }

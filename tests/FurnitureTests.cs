@@ -144,7 +144,7 @@ public class FurnitureTests : GameTest
         Tap(Info, "ButtonRight");
         Tap(Info, "ButtonBuy");
         Assert.Equal("Hat/Cap", PlayerPrefs.GetString("PlayerHat"));
-        Assert.Equal("Hat/Cap(Clone)", Child("RoomDress/DressPos/Pet/HatCollect"));
+        Assert.Equal("Hat/Cap(Clone)", Child("RoomDress/DressPos/DressPet0(Clone)/HatCollect"));
         Load("GameScene");
         Assert.Equal("Hat/Cap(Clone)", Child("RoomOutDoor/OutDoorPos/Pet/HatPoint"));
     }
@@ -157,10 +157,11 @@ public class FurnitureTests : GameTest
         PlayerPrefs.SetString("PlayerSkin", "Skin/Skin_2");
         PlayerPrefs.SetString("PlayerEye", "Eye/Blue");
         PlayerPrefs.SetString("PlayerSkinName", "BullDog");
+        PlayerPrefs.SetInt("FurnitureSelect_Basset", 0);
         Load("GameScene");
         const string pet = "RoomOutDoor/OutDoorPos/OutDoorPet1(Clone)";
         Assert.Equal(("Hat/Cap_BullDog(Clone)", "Glasses/Star_BullDog(Clone)"), (Child(pet + "/HatPoint"), Child(pet + "/GlassesPoint")));
-        Assert.Equal("Skin/Skin_2", Get<SkinnedMeshRenderer>(pet + "/Body").sharedMaterial.name);
+        Assert.Equal("Skin/Skin_2 (Instance)", Get<SkinnedMeshRenderer>(pet + "/Body").sharedMaterial.name);
         Assert.Equal("Eye/Blue", Get<SkinnedMeshRenderer>("RoomDress/DressPos/DressPet1(Clone)/EyeCollect").sharedMaterial.name);
         Tap(Hud, "ButtonDress");
         Wait(0.1f);
@@ -173,7 +174,7 @@ public class FurnitureTests : GameTest
     }
 
     [Fact]
-    public void PreviewingABreedMarksItAndSetsItsSuffixesAndBuyingItSwapsEveryRoomsModel()
+    public void PreviewingABreedMarksItBackShowsTheSelectedOneAndBuyingItSwapsEveryRoomsModel()
     {
         PlayerPrefs.SetInt("GameCoins", 100);
         Load("GameScene");
@@ -183,21 +184,28 @@ public class FurnitureTests : GameTest
         Tap(Info, "ButtonRight");
         Assert.Equal(("DressPet1(Clone)", "QuestionMark(Clone)"), (Child("RoomDress/DressPos"), Child("RoomDress/DressPos", 1)));
         Assert.Equal(0f, Get<SkinnedMeshRenderer>("RoomDress/DressPos/DressPet1(Clone)/SkinCollect").sharedMaterial.color.r);
-        Pick("DressRoom/FunitureButton(Hat)");
-        Tap(Info, "ButtonRight");
-        Assert.Equal("Hat/Cap_BullDog(Clone)", Child("RoomDress/DressPos/DressPet1(Clone)/HatCollect"));
+        Tap(Info, "Buttonback");
+        Assert.Equal(("DressPet0(Clone)", 1), (Child("RoomDress/DressPos"), Find("RoomDress/DressPos").transform.childCount));
+        Tap(Hud, "ButtonDress");
+        Wait(0.1f);
         Pick("DressRoom/FunitureButton(Skin)");
         Tap(Info, "ButtonRight");
         Tap(Info, "ButtonBuy");
+        Wait(0.1f);
         Assert.Equal("BullDog", PlayerPrefs.GetString("PlayerSkinName"));
         Assert.Equal(("OutDoorPet1(Clone)", "LivingPet1(Clone)", "BedPet1(Clone)"), (Child("RoomOutDoor/OutDoorPos"), Child("RoomLiving/LivingPos"), Child("RoomBed/BedPos")));
         Assert.Equal(1, Find("RoomDress/DressPos").transform.childCount);
+        Assert.Equal("Skin/BullDog", Get<SkinnedMeshRenderer>("RoomDress/DressPos/DressPet1(Clone)/SkinCollect").sharedMaterial.name);
+        Pick("DressRoom/FunitureButton(Hat)");
+        Tap(Info, "ButtonRight");
+        Assert.Equal("Hat/Cap_BullDog(Clone)", Child("RoomDress/DressPos/DressPet1(Clone)/HatCollect"));
     }
 
     [Fact]
     public void TheSavedBreedComesBackOnLoadAndEachBreedNameGetsItsModelOnce()
     {
         PlayerPrefs.SetString("PlayerSkinName", "Malamute");
+        PlayerPrefs.SetInt("FurnitureSelect_Basset", 0);
         Load("GameScene");
         Assert.Equal("OutDoorPet3(Clone)", Child("RoomOutDoor/OutDoorPos"));
         Tap(Hud, "ButtonDress");
@@ -220,8 +228,9 @@ public class FurnitureTests : GameTest
     {
         Application.productName = "Example Bird";
         PlayerPrefs.SetInt("GameLevel", 4);
+        PlayerPrefs.SetString("PlayerHat", "Hat/Cap");
         Load("GameScene");
-        Assert.Equal("Pet", Child("RoomOutDoor/OutDoorPos"));
+        Assert.Equal("Hat/Cap_Small(Clone)", Child("RoomOutDoor/OutDoorPos/Pet/HatPoint"));
         PlayerPrefs.SetInt("GameLevel", 6);
         Tap("PlayerSet", "UpGrade");
         Assert.Equal("Pet", Child("RoomOutDoor/OutDoorPos"));
@@ -242,10 +251,10 @@ public class FurnitureTests : GameTest
     public void SkinCyclingShowsTheNextSkinApplySavesItAndADragTurnsTheModel()
     {
         Load("GameScene");
-        const string pet = "RoomDress/DressPos/Pet";
+        const string pet = "RoomDress/DressPos/DressPet0(Clone)";
         var dress = Get<PlayerDressUp>(pet);
         Tap(pet, "ChangeDressRight");
-        Assert.Equal("DressSpotted", Get<SkinnedMeshRenderer>(pet + "/SkinCollect").sharedMaterial.name);
+        Assert.Equal("DressSpotted", Get<SkinnedMeshRenderer>(pet + "/DressUpSkin").sharedMaterial.name);
         Assert.Equal((0, false, "Spotted"), (PlayerPrefsKey.GetPlayerCurrentDress(), dress.GetIsCurrentDress(), dress.GetDressName()));
         Tap(pet, "ChangeDressSure");
         Assert.Equal((1, true), (PlayerPrefsKey.GetPlayerCurrentDress(), dress.GetIsCurrentDress()));
@@ -259,11 +268,12 @@ public class FurnitureTests : GameTest
     {
         PlayerPrefs.SetInt("PlayerDress", 9);
         Load("GameScene");
-        const string pet = "RoomDress/DressPos/Pet";
-        Assert.Equal("DressSnow", Get<SkinnedMeshRenderer>(pet + "/SkinCollect").sharedMaterial.name);
+        Wait(0.1f);
+        const string pet = "RoomDress/DressPos/DressPet0(Clone)";
+        Assert.Equal("DressSnow", Get<SkinnedMeshRenderer>(pet + "/DressUpSkin").sharedMaterial.name);
         Tap(pet, "ChangeDressRight");
-        Assert.Equal("DressClassic", Get<SkinnedMeshRenderer>(pet + "/SkinCollect").sharedMaterial.name);
+        Assert.Equal("DressClassic", Get<SkinnedMeshRenderer>(pet + "/DressUpSkin").sharedMaterial.name);
         Tap(pet, "ChangeDressLeft");
-        Assert.Equal("DressSnow", Get<SkinnedMeshRenderer>(pet + "/SkinCollect").sharedMaterial.name);
+        Assert.Equal("DressSnow", Get<SkinnedMeshRenderer>(pet + "/DressUpSkin").sharedMaterial.name);
     }
 }

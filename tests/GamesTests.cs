@@ -144,5 +144,6 @@ public class GamesTests : GameTest
         Assert.Same(shown, Interstitial);
         Wait(0.3f);
         Assert.Equal("Games", Scene);
+        Assert.True(BannerView.IsShowingAt(AdPosition.Bottom) && !BannerView.IsShowingAt(AdPosition.Top));
     }
 }

@@ -199,6 +199,7 @@ public class PetTests : GameTest
         PlayerPrefs.SetString("PlayerSkin", "Skin/Skin_2");
         Load("GameScene");
         Assert.Equal("Textures/Skin_2/Common", Skin());
+        Assert.Null(Get<SkinnedMeshRenderer>("RoomLiving/LivingPos/Pet/Body").sharedMaterial.mainTexture);
         PlayerPrefs.DeleteKey("PlayerSkin");
         PlayerPrefsKey.PlayerIsSleep = true;
         Get<PlayerExpressCat>(Pet + "/Body").AngryExpress(1);

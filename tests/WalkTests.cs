@@ -326,9 +326,12 @@ public class WalkTests : GameTest
         Assert.Equal((time, false, true), (Time.time, TouchManager.ControlsEnabled, On(Ui + "/PausePanel")));
         Tap(Ui, "ResumeGame");
         Assert.Equal((1f, true, false), (Time.timeScale, TouchManager.ControlsEnabled, On(Ui + "/PausePanel")));
+        Tap(Ui, "PauseGame");
         Tap(Ui, "ExitGame");
         Wait(0.5f);
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+        Load("WalkScene");
+        Assert.True(TouchManager.ControlsEnabled);
     }
 
     [Fact]

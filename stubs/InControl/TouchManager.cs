@@ -1,4 +1,4 @@
-// Stand-in for InControl's TouchManager: whether the on-screen touch controls are on.
+// Stand-in for InControl's TouchManager: whether the on-screen touch controls are on (on as each scene loads).
 using UnityEngine;
 
 namespace InControl
@@ -10,6 +10,7 @@ namespace InControl
         static TouchManager()
         {
             Engine.ResetHooks.Add(() => ControlsEnabled = true);
+            Engine.SceneHooks.Add(() => ControlsEnabled = true);
         }
     }
 }

@@ -90,6 +90,7 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        internal Renderer owner; // the renderer that made this copy on a read
         public Material() { }
         public Material(Material source)
         {
@@ -106,26 +107,21 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] shared = { new Material { name = "Default-Material" } };
-        bool instanced;
         public bool enabled = true;
         public bool isVisible => enabled && gameObject.activeInHierarchy;
 
         public Material sharedMaterial { get => shared.Length > 0 ? shared[0] : null; set => sharedMaterials = new[] { value }; }
-        public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = (Material[])value.Clone(); instanced = false; } }
+        public Material[] sharedMaterials { get => (Material[])shared.Clone(); set => shared = (Material[])value.Clone(); }
 
-        /// <summary>Reading gives this renderer its own copies of its materials, as Unity does.</summary>
+        /// <summary>Reading gives this renderer its own copies of the materials it did not copy yet, as Unity does; assigned ones are copied on the next read.</summary>
         public Material[] materials
         {
             get
             {
-                if (!instanced)
-                {
-                    shared = shared.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
-                    instanced = true;
-                }
+                shared = shared.Select(m => m == null || m.owner == this ? m : new Material(m) { name = m.name + " (Instance)", owner = this }).ToArray();
                 return (Material[])shared.Clone();
             }
-            set { shared = (Material[])value.Clone(); instanced = true; }
+            set => shared = (Material[])value.Clone();
         }
         public Material material
         {

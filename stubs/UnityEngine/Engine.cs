@@ -18,6 +18,7 @@ namespace UnityEngine
         internal static readonly List<Action> FrameHooks = new List<Action>();
         internal static readonly List<Action> EndFrameHooks = new List<Action>();
         internal static readonly List<Action> ResetHooks = new List<Action>();
+        internal static readonly List<Action> SceneHooks = new List<Action>(); // run as each scene loads
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
@@ -333,6 +334,7 @@ namespace UnityEngine
             foreach (var go in objects.Where(g => !g.destroyed && !g.IsAsset && g.transform.parent == null && !g.persistent).ToArray())
                 DestroyNow(go);
             activeScene = name;
+            foreach (var hook in SceneHooks.ToArray()) hook();
             suspended++;
             bool built;
             try { built = SceneBuilder != null && SceneBuilder(name); }
