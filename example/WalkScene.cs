@@ -23,7 +23,7 @@ public static class WalkScene
         water.transform.position = new Vector3(0, 0, -40);
         Make.Add<BoxCollider>(water, b => { b.isTrigger = true; b.center = new Vector3(0, -1, 0); b.size = new Vector3(30, 2, 30); });
 
-        var player = BuildPlayer(water.transform.position.y);
+        var player = BuildPlayer();
         BuildUI();
         BuildCar();
         BuildWheel();
@@ -56,7 +56,7 @@ public static class WalkScene
         Make.With<PhoneOrientChanger>("PhoneOrientChanger", null, p => p._OrientationTarget = ScreenOrientation.LandscapeLeft);
     }
 
-    static GameObject BuildPlayer(float waterLevel)
+    static GameObject BuildPlayer()
     {
         var player = Make.Object("Player");
         player.tag = "Player";
@@ -89,7 +89,6 @@ public static class WalkScene
             m.AudioSet = audio;
             m.JumpClip = Make.Clip("Jump", 0.5f);
             m.AttackClip = Make.Clip("Attack", 0.5f);
-            m.waterLevel = waterLevel;
             m.floatHeight = 2;
             m.bounceDamp = 0.05f;
             m.buoyancyCentreOffset = new Vector3(0, 0.3f, 0);

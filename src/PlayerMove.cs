@@ -427,6 +427,20 @@ public class PlayerMove : MonoBehaviour
     {
         IsForwardCollision = false;
     }
+    void OnTriggerEnter(Collider other)
+    {
+        // The lake: swimming starts, with the water level at the water object's height.
+        if (other.CompareTag("Water"))
+        {
+            IsInWater = true;
+            waterLevel = other.transform.position.y;
+        }
+    }
+    void OnTriggerExit(Collider other)
+    {
+        if (other.CompareTag("Water"))
+            IsInWater = false;
+    }
     public void SetState(bool isInCar)
     {
         if (isInCar)

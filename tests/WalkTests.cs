@@ -86,8 +86,8 @@ public class WalkTests : GameTest
     public void InWaterThePlayerSwimsAtAFifthFloatsUpAndJumpsByImpulse()
     {
         Open();
-        Get<PlayerMove>("Player").IsInWater = true;
         Player.position = new Vector3(0, 1, -40);
+        Host.Call("Player", "OnTriggerEnter", "Water");
         Pad.LeftStick.Set(0, 1);
         Frame();
         Assert.Equal(2f, Velocity.z, 3);
@@ -95,6 +95,10 @@ public class WalkTests : GameTest
         Pad.Action1.Press();
         Frame();
         Assert.True(Velocity.y > 50 && Ani.GetBool("Jump"));
+        Host.Call("Player", "OnTriggerExit", "Water");
+        Pad.LeftStick.Set(0, 1);
+        Frame();
+        Assert.Equal((10f, false), (Velocity.z, Ani.GetBool("InWater")));
     }
 
     [Fact]
