@@ -4,6 +4,9 @@ using UnityEngine.EventSystems;
 
 public static partial class GameScene
 {
+    /// <summary>The Christmas version of the game (PET_CHRISTMAS=1): its outdoor room holds the Christmas set.</summary>
+    public static bool Christmas;
+
     /// <summary>What one part of the scene hands to the others while it is built.</summary>
     class Parts
     {
@@ -316,7 +319,7 @@ public static partial class GameScene
         Make.Button("ButtonSmallGames", common);
         Make.Button("ButtonMoreApp0", common);
 
-        // The ball button, unlocked by a video (no Christmas scene here: its fire button stays hidden).
+        // The ball button, unlocked by a video; in the Christmas version the fire button stands in its place.
         var unlock = Make.Object("UnlockPanel", go, false);
         Make.Button("ButtonWatch", unlock);
         Make.Button("ButtonCancel", unlock);

@@ -141,6 +141,13 @@ public static partial class GameScene
             a.ChildBox = childBox;
         });
 
+        // The Christmas version's set: it turns Christmas mode on and holds the fireworks.
+        if (Christmas)
+        {
+            var christmas = Make.Object("ChristmasSet", room);
+            Make.Add<ChristmasSet>(christmas, c => c.FireWork = Make.With<ParticleSystem>("FireWork", christmas));
+        }
+
         // Doors out of the home: the games house and the walk gate.
         var games = Make.Object("GameHouse", room);
         games.transform.localPosition = new Vector3(6, 0, 5);

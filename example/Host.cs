@@ -19,6 +19,7 @@ public static class Host
     {
         Application.productName = Environment.GetEnvironmentVariable("PET_PRODUCT_NAME") ?? Application.DefaultProductName;
         Application.identifier = Environment.GetEnvironmentVariable("PET_APP_ID") ?? Application.DefaultIdentifier;
+        GameScene.Christmas = Environment.GetEnvironmentVariable("PET_CHRISTMAS") == "1";
         Engine.SceneBuilder = Scenes.Build;
         LoadScene("Loading");
     }

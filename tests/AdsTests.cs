@@ -34,7 +34,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void BallButtonHiddenWithNoVideoUnlockedOnlyByAFinishedAdShownOnceBoughtAndFireInChristmas()
+    public void BallButtonHiddenWithNoVideoUnlockedOnlyByAFinishedAdAndShownOnceBought()
     {
         Host.Ads("none");
         Outdoors();
@@ -57,10 +57,22 @@ public class AdsTests : GameTest
         Find(BallSet).SetActive(false);
         Find(BallSet).SetActive(true);
         Assert.Equal((true, false, false), (On(BallSet + "/ButtonBall"), On(BallSet + "/ButtonBall/ButtonPoint"), On(BallSet + "/ButtonFire")));
-        PlayerPrefsKey.IsInChristmas = true;
-        Find(BallSet).SetActive(false);
-        Find(BallSet).SetActive(true);
+    }
+
+    [Fact]
+    public void TheChristmasVersionShowsTheFireButtonThatPlaysTheFireworksAndKeepsItAfterAHitBallRound()
+    {
+        GameScene.Christmas = true;
+        PlayerPrefs.SetInt("HaveBuyBall", 1);
+        PlayerPrefs.SetInt("HaveBuyHitBall", 1);
+        Outdoors();
         Assert.Equal((false, true), (On(BallSet + "/ButtonBall"), On(BallSet + "/ButtonFire")));
+        Wait(0.1f);
+        Tap(BallSet, "ClickFireButton");
+        Assert.True(Get<ParticleSystem>("RoomOutDoor/ChristmasSet/FireWork").isPlaying);
+        Tap(Hit, "ClickButton");
+        Wait(10.1f);
+        Assert.Equal((false, true, true), (On(BallSet + "/ButtonBall"), On(BallSet + "/ButtonFire"), On(Hit + "/ButtonHitBall")));
     }
 
     [Fact]

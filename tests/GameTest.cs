@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         foreach (var (field, value) in startValues) field.SetValue(null, value);
         Application.productName = Application.DefaultProductName;
+        GameScene.Christmas = false;
         Engine.SceneBuilder = Scenes.Build;
     }
 
