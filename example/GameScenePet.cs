@@ -2,6 +2,7 @@
 using UnityEngine;
 using UnityEngine.AI;
 using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime.Tasks.Movement;
 using CrazyMinnow.SALSA;
 using DG.Tweening;
@@ -183,8 +184,7 @@ public static partial class GameScene
 
     /// <summary>
     /// Outdoors: the animation hub (with the level-up state), its play state, voice and drag mark;
-    /// the behaviour tree chasing the ball (enabled by the prologue walk), its agent and unhappy
-    /// spot; the faces (SALSA shapes, and face textures on the body).
+    /// the behaviour tree (enabled by the prologue walk), its agent and unhappy spot; the faces (SALSA shapes, and face textures on the body).
     /// </summary>
     static PlayerAniController OutDoorModel(Parts p, GameObject model, string addHat, string addGlasses)
     {
@@ -195,12 +195,7 @@ public static partial class GameScene
         var audio = Make.Add<AudioSource>(model);
         Make.Add<DragPlayerAni>(model);
         Make.Add<NavMeshAgent>(model);
-        var tree = Make.Add<BehaviorTree>(model, t => t.rootTask = new Seek2
-        {
-            targetTransform = p.Ball.transform,
-            targetPosition = Vector3.zero,
-            Strength = 50f,
-        });
+        var tree = Make.Add<BehaviorTree>(model, t => t.rootTask = PetTree(p));
         var control = Make.Add<PlayerAniController>(model, c =>
         {
             c.CurrentPlayerType = p.PetType;
@@ -239,6 +234,32 @@ public static partial class GameScene
             m.StartPos = p.PrologueStart;
         });
         return control;
+    }
+
+    /// <summary>
+    /// The outdoor pet's behaviour as the scene authors it: a Selector of Sequences, each gated at
+    /// random by a TimeControl (the sleep action while the sleep need is 30 or below, the unhappy
+    /// walk to the sound point, its Husky variant in a dog game, a walk to the ball), else the chase
+    /// of the ball.
+    /// </summary>
+    static Task PetTree(Parts p)
+    {
+        Task Gated(int probability, Task task) => new Sequence { children = { new TimeControl { Probability = probability }, task } };
+        return new Selector
+        {
+            children =
+            {
+                Gated(60, new PlayerStateAction
+                {
+                    StateVariable = new SharedFloat { Mapping = () => PlayerStateManager.instance.PlayerValueSleep },
+                    IsBoolParater = true,
+                    paramaterName = "Sleep",
+                }),
+                Gated(90, p.PetType == PlayerAniController.PlayerType.Dog ? new PlayerUnHappyHusky() : (Task)new PlayerUnHappy()),
+                Gated(2, new UseLaser { targetTransform = new SharedTransform(), targetPosition = Vector3.zero, Strength = 20f }),
+                new Seek2 { targetTransform = p.Ball.transform, targetPosition = Vector3.zero, Strength = 50f },
+            },
+        };
     }
 
     static PlayerAniController LivingModel(Parts p, GameObject model, string addHat, string addGlasses)

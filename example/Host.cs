@@ -180,7 +180,7 @@ public static class Host
                 case UIButton b: w.Write($", button \"{b.normalSprite}\""); break;
                 case UnityEngine.UI.Text t: w.Write($", text \"{t.text}\""); break;
                 case UnityEngine.UI.Image i: w.Write($", image fill {i.fillAmount:F2}"); break;
-                case Animator a: w.Write($", animator {(a.enabled ? "" : "off, ")}state {a.CurrentState}"); break;
+                case Animator a: w.Write($", animator {(a.enabled ? "" : "off, ")}state {a.CurrentState}" + (a.ParametersSet.Any() ? $" set {string.Join(" ", a.ParametersSet)}" : "")); break;
                 case Rigidbody r: w.Write($", velocity {r.velocity}"); break;
                 case AudioSource a: w.Write($", sound \"{a.lastPlayed?.name}\""); break;
                 case ParticleSystem p: w.Write(p.isPlaying ? ", particles playing" : ", particles stopped"); break;

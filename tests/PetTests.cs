@@ -222,6 +222,21 @@ public class PetTests : GameTest
     }
 
     [Fact]
+    public void ThePetsTreeChasesTheBallWalksOffUnhappyAtRandomAndChasesAgainAfterwards()
+    {
+        Load("GameScene");
+        var ball = Find("RoomOutDoor/Ball").transform;
+        var pet = Find(Pet).transform;
+        Get<BehaviorTree>(Pet).EnableBehavior();
+        Wait(1);
+        Assert.True(Ani().GetBool("PunchR"));
+        for (int i = 0; i < 60 && !Ani().GetBool("UnHappy"); i++) Wait(0.5f);
+        Assert.True(Vector3.Distance(new Vector3(-4, 0, 3), pet.position) < 0.35f);
+        for (int i = 0; i < 300 && Vector3.Distance(ball.position, pet.position) > 0.1f; i++) Wait(1 / 30f);
+        Assert.True(Vector3.Distance(ball.position, pet.position) <= 0.1f);
+    }
+
+    [Fact]
     public void UseLaserWalksTrotsOrRunsByStrengthToThePetsBall()
     {
         Load("GameScene");

@@ -1,4 +1,4 @@
-// Stand-in for Behavior Designer's BehaviorTree (BehaviorDesigner.Runtime): once enabled, runs its one root task again and again, a tick each frame.
+// Stand-in for Behavior Designer's BehaviorTree (BehaviorDesigner.Runtime): once enabled, runs its root task (a task, or a composite of tasks) again and again, a tick each frame.
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
 

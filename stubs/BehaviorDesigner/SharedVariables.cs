@@ -5,7 +5,10 @@ namespace BehaviorDesigner.Runtime
 {
     public abstract class SharedVariable<T>
     {
-        public T Value { get; set; }
+        T value;
+        // Host side: a variable the tree maps to a property (as its inspector does) reads it through this.
+        public System.Func<T> Mapping;
+        public T Value { get => Mapping != null ? Mapping() : value; set => this.value = value; }
     }
 
     public class SharedFloat : SharedVariable<float>

@@ -41,6 +41,8 @@ namespace UnityEngine
         public T GetBehaviour<T>() where T : StateMachineBehaviour => behaviours.OfType<T>().FirstOrDefault();
         /// <summary>Host side: the current state's name.</summary>
         public string CurrentState => state.stateName;
+        /// <summary>Host side: the bools and triggers that are set.</summary>
+        public IEnumerable<string> ParametersSet => parameters.Where(p => p.Value is true).Select(p => p.Key);
     }
 
     public class AudioClip : Object

@@ -134,6 +134,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement{
 		public override void OnEnd ()
 		{
 			base.OnEnd ();
+			// The agent was switched off for the return; on again, so the next walk moves.
+			navMeshAgent.enabled = true;
 			if (catAni.isActiveAndEnabled) {
 				catAni.SetBool ("Run", false);
 			}

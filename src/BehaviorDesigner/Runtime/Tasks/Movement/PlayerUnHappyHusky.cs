@@ -145,6 +145,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement{
 		public override void OnEnd ()
 		{
 			base.OnEnd ();
+			// The agent was switched off for the return; on again, so the next walk moves.
+			navMeshAgent.enabled = true;
 			// The Animator is not checked for isActiveAndEnabled here before the parameter is set.
 			catAni.SetBool ("Run", false);
 			PlayerControl.repeatSet.currentState = RepeatStateMachine.AnimalsStates.PlayAction;
