@@ -29,6 +29,7 @@ public static class Host
         var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0 || words[0].StartsWith("#")) return;
         string Word(int i) => i < words.Length ? words[i] : null;
+        string Rest(int i) => string.Join(" ", words.Skip(i));
         switch (words[0])
         {
             case "scene": LoadScene(Word(1)); Out.WriteLine($"scene {SceneManager.GetActiveScene().name}"); break;
@@ -41,8 +42,12 @@ public static class Host
             case "over": Over(Word(1)); Out.WriteLine($"pointer over {Word(1)}"); break;
             case "wait": Wait(float.Parse(Word(1))); Out.WriteLine($"time {Time.time:F2}"); break;
             case "show": Out.WriteLine(Show(Word(1))); break;
-            case "prefs": foreach (var p in PlayerPrefs.All.OrderBy(p => p.Key)) Out.WriteLine($"{p.Key} = {p.Value}"); break;
-            case "ads": Ads(Word(1)); Out.WriteLine($"ads {Word(1)}"); break;
+            case "prefs" when words.Length > 2: Out.WriteLine(SetPref(Word(1), Rest(2))); break;
+            case "prefs": foreach (var p in PlayerPrefs.All.OrderBy(p => p.Key)) Out.WriteLine($"{p.Key} = {(p.Value is float f ? f.ToString("0.0##") : p.Value)}"); break;
+            case "set": Out.WriteLine(SetStatic(Word(1), Word(2))); break;
+            case "type": (Find(Word(1)).GetComponent<UILabel>() ?? throw new ArgumentException($"no label at '{Word(1)}'")).text = Rest(2); Out.WriteLine($"typed \"{Rest(2)}\" into {Word(1)}"); break;
+            case "ads": Ads(Word(1), Word(2)); Out.WriteLine($"ads {Word(1)} {Word(2) ?? "admob unity"}"); break;
+            case "screen": Out.WriteLine($"screen {Screen.orientation}, overlay " + (GUI.LastTexture == null ? "none" : $"\"{GUI.LastTexture.name}\" alpha {GUI.LastColor.a:F2}")); break;
             default: throw new ArgumentException($"unknown command '{words[0]}'");
         }
     }
@@ -127,6 +132,7 @@ public static class Host
         if (type == typeof(int)) return int.Parse(arg);
         if (type == typeof(float)) return float.Parse(arg);
         if (type == typeof(bool)) return bool.Parse(arg);
+        if (type.IsEnum) return Enum.Parse(type, arg);
         if (type == typeof(GameObject)) return Find(arg);
         if (type == typeof(Collision)) return new Collision(Find(arg));
         if (typeof(Component).IsAssignableFrom(type))
@@ -153,15 +159,47 @@ public static class Host
         overPending = what != "none";
     }
 
-    /// <summary>fill: ads fill and are watched to the end; skip: they fill and are skipped; none: no ads.</summary>
-    public static void Ads(string mode)
+    /// <summary>fill: ads fill and are watched to the end; skip: they fill and are skipped; none: no ads. For one network (admob, unity), or both.</summary>
+    public static void Ads(string mode, string network = null)
     {
         bool fill = mode != "none", finish = mode == "fill";
-        if (mode != "fill" && mode != "none" && mode != "skip") throw new ArgumentException("ads fill|none|skip");
-        Advertisement.AdsFill = fill;
-        Advertisement.ViewerFinishes = finish;
-        MobileAds.AdsFill = fill;
-        MobileAds.ViewerFinishes = finish;
+        if (mode != "fill" && mode != "none" && mode != "skip" || network != null && network != "admob" && network != "unity")
+            throw new ArgumentException("ads fill|none|skip [admob|unity]");
+        if (network != "admob")
+        {
+            Advertisement.AdsFill = fill;
+            Advertisement.ViewerFinishes = finish;
+        }
+        if (network != "unity")
+        {
+            MobileAds.AdsFill = fill;
+            MobileAds.ViewerFinishes = finish;
+        }
+    }
+
+    /// <summary>A saved value, as the player's saved data holds it: an int, a float or a string by the form of VALUE.</summary>
+    static string SetPref(string key, string value)
+    {
+        string kind = "int";
+        if (int.TryParse(value, out int i)) PlayerPrefs.SetInt(key, i);
+        else if (float.TryParse(value, out float f)) { PlayerPrefs.SetFloat(key, f); kind = "float"; }
+        else { PlayerPrefs.SetString(key, value); kind = "string"; }
+        return $"{key} = {value} ({kind})";
+    }
+
+    /// <summary>A static field or property of the game's scripts (Type.Member), for a per-run flag the rest of the game raises.</summary>
+    static string SetStatic(string target, string value)
+    {
+        int dot = target == null ? -1 : target.LastIndexOf('.');
+        if (dot < 0) throw new ArgumentException("set Type.Member VALUE");
+        var type = typeof(UIHUD).Assembly.GetType(target.Substring(0, dot)) ?? throw new ArgumentException($"no type '{target.Substring(0, dot)}'");
+        const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        var field = type.GetField(target.Substring(dot + 1), statics);
+        var property = field == null ? type.GetProperty(target.Substring(dot + 1), statics) : null;
+        if (field == null && property == null) throw new ArgumentException($"{type.Name} has no static {target.Substring(dot + 1)}");
+        var v = Argument(field?.FieldType ?? property.PropertyType, value);
+        if (field != null) field.SetValue(null, v); else property.SetValue(null, v);
+        return $"{target} = {v}";
     }
 
     /// <summary>The object's state and its widgets' text, sprite and fill.</summary>
