@@ -184,7 +184,8 @@ public static partial class GameScene
 
     /// <summary>
     /// Outdoors: the animation hub (with the level-up state), its play state, voice and drag mark;
-    /// the behaviour tree (enabled by the prologue walk), its agent and unhappy spot; the faces (SALSA shapes, and face textures on the body).
+    /// the behaviour tree (enabled by the prologue walk), its agent and unhappy spot; the faces
+    /// (SALSA shapes, and face textures on the body).
     /// </summary>
     static PlayerAniController OutDoorModel(Parts p, GameObject model, string addHat, string addGlasses)
     {
