@@ -192,11 +192,12 @@ public static class Host
     {
         int dot = target == null ? -1 : target.LastIndexOf('.');
         if (dot < 0) throw new ArgumentException("set Type.Member VALUE");
-        var type = typeof(UIHUD).Assembly.GetType(target.Substring(0, dot)) ?? throw new ArgumentException($"no type '{target.Substring(0, dot)}'");
+        string typeName = target.Substring(0, dot), name = target.Substring(dot + 1);
+        var type = typeof(UIHUD).Assembly.GetType(typeName) ?? throw new ArgumentException($"no type '{typeName}'");
         const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        var field = type.GetField(target.Substring(dot + 1), statics);
-        var property = field == null ? type.GetProperty(target.Substring(dot + 1), statics) : null;
-        if (field == null && property == null) throw new ArgumentException($"{type.Name} has no static {target.Substring(dot + 1)}");
+        var field = type.GetField(name, statics);
+        var property = field == null ? type.GetProperty(name, statics) : null;
+        if (field == null && property == null) throw new ArgumentException($"{type.Name} has no static {name}");
         var v = Argument(field?.FieldType ?? property.PropertyType, value);
         if (field != null) field.SetValue(null, v); else property.SetValue(null, v);
         return $"{target} = {v}";
