@@ -131,7 +131,7 @@ public class AdsVideo : MonoBehaviour {
             };
             Advertisement.Show("rewardedVideo", options);
         }
-        else if (MobileAdsManager.Instance.IsRewardedAdReady && !ChildBox.activeSelf)
+        else if (MobileAdsManager.Instance.IsRewardedAdReady && ChildBox.activeSelf)
         {
             // Subscribe before showing. RewardedAdCall removes itself, so each show pays at most
             // once.

@@ -175,6 +175,8 @@ public class MobileAdsManager : MonoBehaviour {
         IsLowerBanner = false;
         if (bannerViewTop != null) bannerViewTop.Destroy();
         if (bannerViewDown != null) bannerViewDown.Destroy();
+        // Cleared, so the next ShowBannerAds requests a new banner.
+        bannerViewTop = bannerViewDown = null;
     }
 
     public void RequestInterstitial()
@@ -228,8 +230,8 @@ public class MobileAdsManager : MonoBehaviour {
         // Clear the flag before requesting, or the load that just finished would block the
         // request.
         IsInterstitialLoading = false;
-        RequestInterstitial();
-        // This is set last. Update raises InterstitialClosed on a later frame.
+        // The SDK may call this off the main thread, where Time can't be read. Update requests
+        // the next ad and raises InterstitialClosed on a later frame.
         IsInterstitialClosed = true;
     }
 
@@ -317,6 +319,7 @@ public class MobileAdsManager : MonoBehaviour {
             // Flags are cleared before invoking, so a handler that shows another ad is not fired
             // twice for one close.
             IsInterstitialClosed = false;
+            RequestInterstitial();
             if (InterstitialClosed != null)
             {
                 InterstitialClosed.Invoke();
@@ -326,6 +329,7 @@ public class MobileAdsManager : MonoBehaviour {
         if (IsRewardAdClosed)
         {
             IsRewardAdClosed = false;
+            RequestRewardedAd();
             if (RewardAdClosed != null)
             {
                 RewardAdClosed.Invoke();
@@ -404,7 +408,6 @@ public class MobileAdsManager : MonoBehaviour {
     {
         MonoBehaviour.print("HandleRewardedAdClosed event received");
         IsRewardAdLoading = false;
-        RequestRewardedAd();
         IsRewardAdClosed = true;
     }
 

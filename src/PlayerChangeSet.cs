@@ -249,12 +249,12 @@ public class PlayerChangeSet : MonoBehaviour {
             rend.materials = mats;
         }
        
-        // The hat and glasses reactions are shared, so ids 0 and 9 leave the suffixes from the
-        // previous breed in place. Malamute reuses BullDog glasses, and Shihtzu reuses Cocker
-        // glasses.
+        // The hat and glasses reactions are shared, so id 9 leaves the suffixes from the previous
+        // breed in place. Malamute reuses BullDog glasses, and Shihtzu reuses Cocker glasses.
         if (playerid == 0)
         {
-           
+            tempdress.AddHat = "";
+            tempGlasses.AddGlasses = "";
         }
         else if (playerid == 1)
         {
@@ -347,7 +347,8 @@ public class PlayerChangeSet : MonoBehaviour {
 
         if (playerid == 0)
         {
-          
+            tempdress.AddHat = "";
+            tempGlasses.AddGlasses = "";
         }
         else if (playerid == 1)
         {

@@ -51,8 +51,8 @@ public class PlayerDressControl : MonoBehaviour {
         if (HatNameTemp.CompareTo(HatName) != 0)
         {
             NGUITools.DestroyChildren(HatPoint);
-            if (string.IsNullOrEmpty(HatNameTemp)) return;
             HatName = HatNameTemp;
+            if (string.IsNullOrEmpty(HatNameTemp)) return;
             // The breed suffix is appended to the saved path. For example, "X" with AddHat
             // "_BullDog" loads "X_BullDog". AddHat must be set before this object is enabled.
             var HatObject = Instantiate(Resources.Load(HatNameTemp + AddHat, typeof(GameObject))) as GameObject;
@@ -71,8 +71,8 @@ public class PlayerDressControl : MonoBehaviour {
         if (GlassNameTemp.CompareTo(GlassesName) != 0)
         {
             NGUITools.DestroyChildren(GlassesPoint);
-            if (string.IsNullOrEmpty(GlassNameTemp)) return;
             GlassesName = GlassNameTemp;
+            if (string.IsNullOrEmpty(GlassNameTemp)) return;
             var HatObject = Instantiate(Resources.Load(GlassNameTemp + AddGlasses, typeof(GameObject))) as GameObject;
             HatObject.SetActive(true);
             HatObject.transform.parent = GlassesPoint;

@@ -238,9 +238,9 @@ public class PlayerMove : MonoBehaviour
     void ApplyExtraTurnRotation()
     {
 
-        // Lerp clamps t to 1, so the factor is always 100. A full stick (h = 1) with
-        // fixedDeltaTime 0.02 turns 2 degrees per call.
-        transform.Rotate(0, m_TurnAmount * Mathf.Lerp(50, 100, 5) * Time.fixedDeltaTime, 0);
+        // Lerp clamps t to 1, so the factor is always 100. Called from Update, so a full stick
+        // (h = 1) turns 100 degrees a second at any frame rate.
+        transform.Rotate(0, m_TurnAmount * Mathf.Lerp(50, 100, 5) * Time.deltaTime, 0);
     }
 
     /// <summary>

@@ -173,7 +173,8 @@ public class UIGames : MonoBehaviour {
     // Update is called once per frame
 	void Update () {
 		// The Android back button arrives as Escape.
-		if (Input.GetKeyDown (KeyCode.Escape)) {
+		// Not again while the exit started by a press before is loading.
+		if (Input.GetKeyDown (KeyCode.Escape) && !LoadAniPanel.activeSelf) {
             ExitGames ();
 		}
 	}

@@ -194,7 +194,7 @@ public class UIHUD : MonoBehaviour
         else
         {
             ChangeValue(_button.Find("SpriteProgress"), _button.Find("SpriteProgress").GetComponent<UISprite>().fillAmount, _value / 100,false);
-            ChangeValue(_button.Find("SpriteProgress1"), _button.Find("SpriteProgress1").GetComponent<UISprite>().fillAmount + 0.02f, _value / 100 + 0.02f,true);
+            ChangeValue(_button.Find("SpriteProgress1"), _button.Find("SpriteProgress1").GetComponent<UISprite>().fillAmount, _value / 100 + 0.02f,true);
         }
     }
     /// <summary>
@@ -302,12 +302,14 @@ public class UIHUD : MonoBehaviour
         _label.gameObject.SetActive(true);
         _label.alpha = 1;
         UISprite _sprite = _button.GetComponent<UISprite>();
+        TweenFill _tween = _button.GetComponent<TweenFill>();
         // The label follows the animated fill, polled every 0.2 s and truncated, so 0.456 shows
-        // "45%". The loop ends only when the fill exactly equals the target value.
+        // "45%". The loop ends once the fill tween has finished, also after a later refresh
+        // retargeted it.
         while (true)
         {
             _label.text = (int)(_sprite.fillAmount * 100) + "%";
-            if (_sprite.fillAmount == _next_value)
+            if (!_tween.enabled)
                 break;
             yield return waitsecond;
         }
@@ -795,6 +797,7 @@ public class UIHUD : MonoBehaviour
         }
 
         // Raising the depths draws the shop button above the open shop panel.
+        if (!_panelshop.activeSelf) return;
         _buttonshop.GetComponent<UISprite>().depth = 10;
         _buttonshop.transform.Find("Sprite").GetComponent<UISprite>().depth = 11;
         _buttonshop.transform.Find("SpriteFront").GetComponent<UISprite>().depth = 12;

@@ -188,6 +188,11 @@ public class AdsTests : GameTest
         Tap(Hud, "WatchAds");
         Wait(0.1f);
         Assert.Equal(50, Coins());
+        Wait(1);
+        Assert.True(On(Box + "/Box"));
+        Tap(Box, "OnClickBox");
+        Wait(0.1f);
+        Assert.Equal(100, Coins());
         var pet = Get<RepeatStateMachine>("RoomOutDoor/OutDoorPos/Pet");
         pet.currentState = RepeatStateMachine.AnimalsStates.Stop;
         Tap(Box);
@@ -211,6 +216,9 @@ public class AdsTests : GameTest
         Assert.Equal((true, true), Banners());
         ads.HideBannerAds();
         Assert.Equal((false, false), Banners());
+        ads.DestroyBanner();
+        ads.ShowBannerAds(TextAnchor.UpperCenter);
+        Assert.Equal((true, false), Banners());
         Assert.Equal((false, 0), (AdRequest.LastBuilt.ChildDirected, AdRequest.LastBuilt.Extras.Count));
     }
 
@@ -254,7 +262,7 @@ public class AdsTests : GameTest
         ads.ShowRewardedAd();
         Assert.Equal((0, 0, true), (interstitial, rewarded, ads.IsRewardFinished));
         Wait(0.2f);
-        Assert.Equal((1, 1), (interstitial, rewarded));
+        Assert.Equal((1, 1, true), (interstitial, rewarded, ads.IsInterstitialReady));
         MobileAds.ViewerFinishes = false;
         ads.ShowRewardedAd();
         Wait(0.2f);

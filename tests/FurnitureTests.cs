@@ -168,9 +168,15 @@ public class FurnitureTests : GameTest
         Pick("DressRoom/FunitureButton(Hat)");
         Tap(Info, "ButtonOk");
         Assert.Equal("", PlayerPrefs.GetString("PlayerHat", "unset"));
-        Find(pet).SetActive(false);
-        Find(pet).SetActive(true);
+        void Enable() { Find(pet).SetActive(false); Find(pet).SetActive(true); }
+        Enable();
         Assert.Equal(0, Find(pet + "/HatPoint").transform.childCount);
+        PlayerPrefs.SetString("PlayerHat", "Hat/Cap");
+        PlayerPrefs.SetString("PlayerGlasses", "");
+        Enable();
+        PlayerPrefs.SetString("PlayerGlasses", "Glasses/Star");
+        Enable();
+        Assert.Equal(("Hat/Cap_BullDog(Clone)", "Glasses/Star_BullDog(Clone)"), (Child(pet + "/HatPoint"), Child(pet + "/GlassesPoint")));
     }
 
     [Fact]
@@ -186,6 +192,9 @@ public class FurnitureTests : GameTest
         Assert.Equal(0f, Get<SkinnedMeshRenderer>("RoomDress/DressPos/DressPet1(Clone)/SkinCollect").sharedMaterial.color.r);
         Tap(Info, "Buttonback");
         Assert.Equal(("DressPet0(Clone)", 1), (Child("RoomDress/DressPos"), Find("RoomDress/DressPos").transform.childCount));
+        Pick("DressRoom/FunitureButton(Hat)");
+        Tap(Info, "ButtonRight");
+        Assert.Equal("Hat/Cap(Clone)", Child("RoomDress/DressPos/DressPet0(Clone)/HatCollect"));
         Tap(Hud, "ButtonDress");
         Wait(0.1f);
         Pick("DressRoom/FunitureButton(Skin)");

@@ -40,4 +40,7 @@ public abstract class GameTest : IDisposable
     protected static T Get<T>(string path) => Host.Find(path).GetComponent<T>();
     protected static void Tap(string path, string method = null, string arg = null) => Host.Tap(path, method, arg);
     protected static void Wait(float seconds) => Host.Wait(seconds);
+
+    /// <summary>The interstitial now. A closed one asks for the next on the next frame; asked here too, as taps run no frame between them.</summary>
+    protected static object Interstitial() { MobileAdsManager.Instance.RequestInterstitial(); return MobileAdsManager.Instance.interstitial; }
 }

@@ -11,7 +11,6 @@ public class GamesTests : GameTest
     static string Scene => SceneManager.GetActiveScene().name;
     static bool On(string path) => Find(path).activeSelf;
     static float Sleep => PlayerPrefsKey.GetStateSleepData();
-    static object Interstitial => MobileAdsManager.Instance.interstitial;
     // The scene as the game reaches it: after the first scene, whose ads manager it keeps.
     static void Open(string scene) { Load("Loading"); Load(scene); }
 
@@ -91,10 +90,10 @@ public class GamesTests : GameTest
         Wait(0.5f);
         Assert.Equal("GameScene", Scene);
         Load("Games");
-        var ad = Interstitial;
+        var ad = Interstitial();
         Input.PressKey(KeyCode.Escape);
         Wait(1 / 30f);
-        Assert.NotSame(ad, Interstitial);
+        Assert.NotSame(ad, Interstitial());
         Assert.True(On(Ui + "/LoadAniPanel"));
         Assert.False(BannerView.IsShowingAt(AdPosition.Bottom));
         Wait(0.5f);
@@ -135,13 +134,13 @@ public class GamesTests : GameTest
         Tap("MainMenu", "RestartGame");
         Wait(1 / 30f);
         Assert.True(On("Canvas/PlayPanel"));
-        var ad = Interstitial;
+        var ad = Interstitial();
         Input.PressKey(KeyCode.Escape);
         Wait(1 / 30f);
-        var shown = Interstitial;
+        var shown = Interstitial();
         Assert.NotSame(ad, shown);
         Wait(0.2f);
-        Assert.Same(shown, Interstitial);
+        Assert.Same(shown, Interstitial());
         Wait(0.3f);
         Assert.Equal("Games", Scene);
         Assert.True(BannerView.IsShowingAt(AdPosition.Bottom) && !BannerView.IsShowingAt(AdPosition.Top));

@@ -10,7 +10,6 @@ public class HomeTests : GameTest
     const string Hud = "UIRoot/HUD", Game = "UIRoot/HUD/Game/";
 
     static bool On(string path) => Find(path).activeSelf;
-    static object Interstitial() => MobileAdsManager.Instance.interstitial;
     static string Label(string path) => Get<UILabel>(path).text;
     static void Room(PlayerStateManager.Room room) => PlayerPrefsKey.CurrentRoomNumber = (int)room;
 

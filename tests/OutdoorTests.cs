@@ -15,7 +15,6 @@ public class OutdoorTests : GameTest
     static bool On(string path) => Find(path).activeSelf;
     static bool Played(string action) => Get<UIOutDoor>(Out).playerSet.playerAni.GetBool("Action" + action);
     static bool TopBanner => BannerView.IsShowingAt(AdPosition.Top);
-    static object Interstitial() => MobileAdsManager.Instance.interstitial;
     static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(o);
     static void Escape() { Input.PressKey(KeyCode.Escape); Wait(1 / 30f); }
     // The one product name UIOutDoor.SmallGames compares against, read from its code (ldstr tokens).

@@ -27,14 +27,14 @@ public class WalkTests : GameTest
         Frame();
         Assert.Equal(10f, Velocity.z, 3);
         Assert.Equal(1f, Ani.GetFloat("MoveSpeed"));
-        Assert.Equal(2f, Player.eulerAngles.y, 3);
+        Assert.Equal(100 / 30f, Player.eulerAngles.y, 3);
         Pad.LeftStick.Set(0, 0.5f);
         Frame();
-        Assert.Equal(5 * Mathf.Sin(2 * Mathf.Deg2Rad), Velocity.x, 3);
+        Assert.Equal(5 * Mathf.Sin(100 / 30f * Mathf.Deg2Rad), Velocity.x, 3);
         Assert.Equal(0.5f, Ani.GetFloat("MoveSpeed"));
         Frame();
         Assert.Equal((0f, 0f, 0f), (Velocity.x, Velocity.z, Ani.GetFloat("MoveSpeed")));
-        Assert.Equal(2f, Player.eulerAngles.y, 3);
+        Assert.Equal(100 / 30f, Player.eulerAngles.y, 3);
     }
 
     [Fact]
@@ -350,9 +350,9 @@ public class WalkTests : GameTest
         int shown = 0;
         for (int i = 0; i < 600; i++)
         {
-            var ad = MobileAdsManager.Instance.interstitial;
+            var ad = Interstitial();
             Tap(Ui, "ExitGame");
-            if (ad != MobileAdsManager.Instance.interstitial) shown++;
+            if (ad != Interstitial()) shown++;
         }
         Assert.InRange(shown, 160, 240);
     }

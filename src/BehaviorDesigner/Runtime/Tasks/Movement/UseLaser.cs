@@ -101,6 +101,11 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 			// Clears the target, not the shared variable, so the next OnStart targets the ball again.
 			targetTransform.Value = null;
 			targetPosition = Vector3.zero;
+			// Also when aborted before arrival: the agent stops and no gait stays set.
+			catAni.SetBool ("Walk", false);
+			catAni.SetBool ("Trot", false);
+			catAni.SetBool ("Run", false);
+			base.OnEnd ();
 		}
 	}
 }
