@@ -1,4 +1,4 @@
-// Jobs 16, 17 and 19: the ball buttons and the hit-ball round, the reward coins, and the ads manager.
+// The ball buttons and the hit-ball round, the reward coins, and the ads manager.
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,4 @@
-// Jobs 7, 8 and 9: the furniture picker, dress-up and skin cycling.
+// The furniture picker, dress-up and skin cycling.
 using UnityEngine;
 using Xunit;
 

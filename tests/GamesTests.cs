@@ -1,4 +1,4 @@
-// Jobs 21 and 23: the mini-game picker and the music game.
+// The mini-game picker and the music game.
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Advertisements;

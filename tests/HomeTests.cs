@@ -1,4 +1,4 @@
-// Jobs 1, 2, 3, 4 and 20: the HUD status, room changes and their ads, the room picker, the shop menu, leaving home.
+// The HUD status, room changes and their ads, the room picker, the shop menu, leaving home.
 using System.Reflection;
 using Area730.CrossPromo;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 22: the loading screens.
+// The loading screens.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Jobs 15 and 18: the outdoor and living-room screens, and the more-apps panels.
+// The outdoor and living-room screens, and the more-apps panels.
 using System.Linq;
 using System.Reflection;
 using Area730.CrossPromo;

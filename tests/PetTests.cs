@@ -1,4 +1,4 @@
-// Jobs 10 to 14: the level panel and the name, the level-up reward, the pet's face, its behaviour tasks and the prologue walk.
+// The level panel and the name, the level-up reward, the pet's face, its behaviour tasks and the prologue walk.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;

@@ -1,4 +1,4 @@
-// Jobs 5 and 6: the food shop and the sleep boost.
+// The food shop and the sleep boost.
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Advertisements;

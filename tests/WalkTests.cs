@@ -1,4 +1,4 @@
-// Jobs 24 to 30: the walk scene (walking, car, wheel ride, basketball, soccer, pause, camera and fade).
+// The walk scene (walking, car, wheel ride, basketball, soccer, pause, camera and fade).
 using InControl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
