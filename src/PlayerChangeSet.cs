@@ -131,24 +131,24 @@ public class PlayerChangeSet : MonoBehaviour {
         NGUITools.DestroyChildren(OutDoorPos);
         // Each room's spawned copy is rewired into the systems that drive it, because those keep
         // direct references to the destroyed copy.
-        var obj = NGUITools.AddChild(OutDoorPos.gameObject, OutDoorPlayers[playerid]);
-        UIOut.playerSet = obj.GetComponentInChildren<PlayerAniController>();
+        var outDoorPlayer = NGUITools.AddChild(OutDoorPos.gameObject, OutDoorPlayers[playerid]);
+        UIOut.playerSet = outDoorPlayer.GetComponentInChildren<PlayerAniController>();
         NGUITools.DestroyChildren(LivingPos);
-        var obj2 = NGUITools.AddChild(LivingPos.gameObject, LivingPlayers[playerid]);
+        var livingPlayer = NGUITools.AddChild(LivingPos.gameObject, LivingPlayers[playerid]);
 
         NGUITools.DestroyChildren(BedPos);
-        var obj3 = NGUITools.AddChild(BedPos.gameObject, BedPlayers[playerid]);
+        var bedPlayer = NGUITools.AddChild(BedPos.gameObject, BedPlayers[playerid]);
         PlayerSleepReaction reaction = (PlayerSleepReaction)SleepReaction.reactions[0];
-        reaction.skinnedmeshrender = obj3.GetComponentInChildren<SkinnedMeshRenderer>();
-        reaction.PlayerAni = obj3.GetComponentInChildren<Animator>();
+        reaction.skinnedmeshrender = bedPlayer.GetComponentInChildren<SkinnedMeshRenderer>();
+        reaction.PlayerAni = bedPlayer.GetComponentInChildren<Animator>();
 
         NGUITools.DestroyChildren(KitchenPos);
-        var obj4 = NGUITools.AddChild(KitchenPos.gameObject, KitchenPlayers[playerid]);
-        MouseSet.PlayerAnimator = obj4.GetComponentInChildren<Animator>();
-        MouseSet.playerRender = obj4.GetComponentInChildren<SkinnedMeshRenderer>();
-        AimSet.aimIK = obj4.GetComponentInChildren<AimIK>();
+        var kitchenPlayer = NGUITools.AddChild(KitchenPos.gameObject, KitchenPlayers[playerid]);
+        MouseSet.PlayerAnimator = kitchenPlayer.GetComponentInChildren<Animator>();
+        MouseSet.playerRender = kitchenPlayer.GetComponentInChildren<SkinnedMeshRenderer>();
+        AimSet.aimIK = kitchenPlayer.GetComponentInChildren<AimIK>();
         MouseSet.AimIKSet = AimSet.aimIK;
-        AimSet.pin = obj4.transform.Find("PunchPin");
+        AimSet.pin = kitchenPlayer.transform.Find("PunchPin");
         Vector3 pos = Vector3.zero;
         Quaternion rot = Quaternion.identity;
         // The old bath model's local pose is saved before it is destroyed and reapplied to the new
@@ -161,53 +161,53 @@ public class PlayerChangeSet : MonoBehaviour {
         }
 
         NGUITools.DestroyChildren(BathPos);
-        var obj5 = NGUITools.AddChild(BathPos.gameObject, BathPlayers[playerid]);
-        if (obj5) {
-            BathControl.StandPos = obj5.transform.Find("Player_Pos");
-            BathControl.PeePos = obj5.transform.Find("Player_Pee_Pos");
-            BathControl.MoveEndPos = obj5.transform.Find("PlayerEndPos");
-            BathControl.PlayerAni = obj5.transform.GetComponentInChildren<Animator>();
+        var bathPlayer = NGUITools.AddChild(BathPos.gameObject, BathPlayers[playerid]);
+        if (bathPlayer) {
+            BathControl.StandPos = bathPlayer.transform.Find("Player_Pos");
+            BathControl.PeePos = bathPlayer.transform.Find("Player_Pee_Pos");
+            BathControl.MoveEndPos = bathPlayer.transform.Find("PlayerEndPos");
+            BathControl.PlayerAni = bathPlayer.transform.GetComponentInChildren<Animator>();
             BathControl.PlayerTrans = BathControl.PlayerAni.transform;
             BathControl.SetController();
         }
 
         ClickControl.BathControl = BathControl;
         if (ClickControl) {
-            ClickControl.aimIK = obj5.GetComponentInChildren<AimIK>();
-            ClickControl.PlayerAniControl = obj5.GetComponentInChildren<PlayerAniController>();
-            ClickControl.pin = obj5.transform.Find("PunchPin");
-            ClickControl.AudioSet = obj5.transform.Find("PlayerAudio").GetComponent<AudioSource>();
+            ClickControl.aimIK = bathPlayer.GetComponentInChildren<AimIK>();
+            ClickControl.PlayerAniControl = bathPlayer.GetComponentInChildren<PlayerAniController>();
+            ClickControl.pin = bathPlayer.transform.Find("PunchPin");
+            ClickControl.AudioSet = bathPlayer.transform.Find("PlayerAudio").GetComponent<AudioSource>();
         }
        
         BathControl.PlayerTrans.localPosition = pos;
         BathControl.PlayerTrans.localRotation = rot;
 
         NGUITools.DestroyChildren(DressPos);
-        var obj6 = NGUITools.AddChild(DressPos.gameObject, DressPlayers[playerid]);
-        var HatPoint = obj6.GetComponentInChildren<PlayerDressPoint>();
+        var dressPlayer = NGUITools.AddChild(DressPos.gameObject, DressPlayers[playerid]);
+        var HatPoint = dressPlayer.GetComponentInChildren<PlayerDressPoint>();
         // Suffix added to the saved hat path so each bird size loads its own hat prefab. Ids above
         // 2 keep whatever suffix was last set.
-        ReplacFurnitureReaction tempdress = HatReaction.reactions[0] as ReplacFurnitureReaction;
-        tempdress.replacefurnitureparent[0] = HatPoint.HatCollect;
+        ReplacFurnitureReaction hatReplace = HatReaction.reactions[0] as ReplacFurnitureReaction;
+        hatReplace.replacefurnitureparent[0] = HatPoint.HatCollect;
         if (playerid == 0)
         {
-            tempdress.AddHat = "_Small";
+            hatReplace.AddHat = "_Small";
         }
         else if (playerid == 1)
         {
-            tempdress.AddHat = "_Middle";
+            hatReplace.AddHat = "_Middle";
         }
         else if (playerid == 2)
         {
-            tempdress.AddHat = "";
+            hatReplace.AddHat = "";
         }
 
-        ReplacFurnitureReaction tempGlasses = GlassesReaction.reactions[0] as ReplacFurnitureReaction;
-        tempGlasses.replacefurnitureparent[0] = HatPoint.GlassesCollect;
-        ReplacFurnitureReaction tempSkin = SkinReaction.reactions[0] as ReplacFurnitureReaction;
-        tempSkin.replacefurnitureparent[0] = HatPoint.SkinCollect;
-        ReplacFurnitureReaction tempEye = EyeReaction.reactions[0] as ReplacFurnitureReaction;
-        tempEye.replacefurnitureparent[0] = HatPoint.EyeCollect;       
+        ReplacFurnitureReaction glassesReplace = GlassesReaction.reactions[0] as ReplacFurnitureReaction;
+        glassesReplace.replacefurnitureparent[0] = HatPoint.GlassesCollect;
+        ReplacFurnitureReaction skinReplace = SkinReaction.reactions[0] as ReplacFurnitureReaction;
+        skinReplace.replacefurnitureparent[0] = HatPoint.SkinCollect;
+        ReplacFurnitureReaction eyeReplace = EyeReaction.reactions[0] as ReplacFurnitureReaction;
+        eyeReplace.replacefurnitureparent[0] = HatPoint.EyeCollect;       
     }
 
     /// <summary>
@@ -221,24 +221,24 @@ public class PlayerChangeSet : MonoBehaviour {
         // current pet.
         int playerid = GetPlayerId(dogName);
         NGUITools.DestroyChildren(DressPos);
-        var obj6 = NGUITools.AddChild(DressPos.gameObject, DressPlayers[playerid]);
+        var dressPlayer = NGUITools.AddChild(DressPos.gameObject, DressPlayers[playerid]);
 
-        var HatPoint = obj6.GetComponentInChildren<PlayerDressPoint>();
+        var HatPoint = dressPlayer.GetComponentInChildren<PlayerDressPoint>();
         // Marked entries get a question mark next to the model and a black body colour. Reading
         // .material gives this renderer its own copy, so the shared asset is untouched.
         if (IsMark) {
             NGUITools.AddChild(DressPos.gameObject, QuestionMark);
-            SkinnedMeshRenderer temp = obj6.GetComponentInChildren<SkinnedMeshRenderer>();
-            temp.material.SetColor("_Color", new Color(0,0,0,255));
+            SkinnedMeshRenderer dressRenderer = dressPlayer.GetComponentInChildren<SkinnedMeshRenderer>();
+            dressRenderer.material.SetColor("_Color", new Color(0,0,0,255));
         }
         //Change Hat
-        ReplacFurnitureReaction tempdress = HatReaction.reactions[0] as ReplacFurnitureReaction;
-        tempdress.replacefurnitureparent[0] = HatPoint.HatCollect;
+        ReplacFurnitureReaction hatReplace = HatReaction.reactions[0] as ReplacFurnitureReaction;
+        hatReplace.replacefurnitureparent[0] = HatPoint.HatCollect;
 
-        ReplacFurnitureReaction tempGlasses = GlassesReaction.reactions[0] as ReplacFurnitureReaction;
-        tempGlasses.replacefurnitureparent[0] = HatPoint.GlassesCollect;
-        ReplacFurnitureReaction tempSkin = SkinReaction.reactions[0] as ReplacFurnitureReaction;
-        tempSkin.replacefurnitureparent[0] = HatPoint.SkinCollect;
+        ReplacFurnitureReaction glassesReplace = GlassesReaction.reactions[0] as ReplacFurnitureReaction;
+        glassesReplace.replacefurnitureparent[0] = HatPoint.GlassesCollect;
+        ReplacFurnitureReaction skinReplace = SkinReaction.reactions[0] as ReplacFurnitureReaction;
+        skinReplace.replacefurnitureparent[0] = HatPoint.SkinCollect;
         // Only breed 0 takes the passed material, in slot 0 of the skin object. The materials
         // array is a copy, so it must be assigned back.
         if (playerid == 0)
@@ -253,48 +253,48 @@ public class PlayerChangeSet : MonoBehaviour {
         // breed in place. Malamute reuses BullDog glasses, and Shihtzu reuses Cocker glasses.
         if (playerid == 0)
         {
-            tempdress.AddHat = "";
-            tempGlasses.AddGlasses = "";
+            hatReplace.AddHat = "";
+            glassesReplace.AddGlasses = "";
         }
         else if (playerid == 1)
         {
-            tempdress.AddHat = "_BullDog";
-            tempGlasses.AddGlasses = "_BullDog";
+            hatReplace.AddHat = "_BullDog";
+            glassesReplace.AddGlasses = "_BullDog";
         }
         else if (playerid == 2)
         {
-            tempdress.AddHat = "_Cocker";
-            tempGlasses.AddGlasses = "_Cocker";
+            hatReplace.AddHat = "_Cocker";
+            glassesReplace.AddGlasses = "_Cocker";
         }
         else if (playerid == 3)
         {
-            tempdress.AddHat = "_Malamute";
-            tempGlasses.AddGlasses = "_BullDog";
+            hatReplace.AddHat = "_Malamute";
+            glassesReplace.AddGlasses = "_BullDog";
         }
         else if (playerid == 4)
         {
-            tempdress.AddHat = "_Shihtzu";
-            tempGlasses.AddGlasses = "_Cocker";
+            hatReplace.AddHat = "_Shihtzu";
+            glassesReplace.AddGlasses = "_Cocker";
         }
         else if (playerid == 5)
         {
-            tempdress.AddHat = "_Third";
-            tempGlasses.AddGlasses = "_Third";
+            hatReplace.AddHat = "_Third";
+            glassesReplace.AddGlasses = "_Third";
         }
         else if (playerid == 6)
         {
-            tempdress.AddHat = "_Third";
-            tempGlasses.AddGlasses = "_Third";
+            hatReplace.AddHat = "_Third";
+            glassesReplace.AddGlasses = "_Third";
         }
         else if (playerid == 7)
         {
-            tempdress.AddHat = "_Third";
-            tempGlasses.AddGlasses = "_Third";
+            hatReplace.AddHat = "_Third";
+            glassesReplace.AddGlasses = "_Third";
         }
         else if (playerid == 8)
         {
-            tempdress.AddHat = "_Third";
-            tempGlasses.AddGlasses = "_Third";
+            hatReplace.AddHat = "_Third";
+            glassesReplace.AddGlasses = "_Third";
         }
     }
     
@@ -311,84 +311,84 @@ public class PlayerChangeSet : MonoBehaviour {
         PlayerName = dogName;
         int playerid = GetPlayerId(dogName);
         NGUITools.DestroyChildren(OutDoorPos);
-        var obj = NGUITools.AddChild(OutDoorPos.gameObject, OutDoorPlayers[playerid]);
-        UIOut.playerSet = obj.GetComponentInChildren<PlayerAniController>();
+        var outDoorPlayer = NGUITools.AddChild(OutDoorPos.gameObject, OutDoorPlayers[playerid]);
+        UIOut.playerSet = outDoorPlayer.GetComponentInChildren<PlayerAniController>();
         // DragPlayer is rebound only on this path, not in ChangePlayer.
-        this.DragPlayer.DragPlayerSet = obj.GetComponentInChildren<DragPlayerAni>();
+        this.DragPlayer.DragPlayerSet = outDoorPlayer.GetComponentInChildren<DragPlayerAni>();
 
         NGUITools.DestroyChildren(LivingPos);
-        var obj2 = NGUITools.AddChild(LivingPos.gameObject, LivingPlayers[playerid]);
+        var livingPlayer = NGUITools.AddChild(LivingPos.gameObject, LivingPlayers[playerid]);
 
         NGUITools.DestroyChildren(BedPos);
-        var obj3 = NGUITools.AddChild(BedPos.gameObject, BedPlayers[playerid]);
+        var bedPlayer = NGUITools.AddChild(BedPos.gameObject, BedPlayers[playerid]);
         PlayerSleepReaction reaction = (PlayerSleepReaction)SleepReaction.reactions[0];
-        reaction.skinnedmeshrender = obj3.GetComponentInChildren<SkinnedMeshRenderer>();
-        reaction.PlayerAni = obj3.GetComponentInChildren<Animator>();
+        reaction.skinnedmeshrender = bedPlayer.GetComponentInChildren<SkinnedMeshRenderer>();
+        reaction.PlayerAni = bedPlayer.GetComponentInChildren<Animator>();
 
         NGUITools.DestroyChildren(KitchenPos);
-        var obj4 = NGUITools.AddChild(KitchenPos.gameObject, KitchenPlayers[playerid]);
-        MouseSet.PlayerAnimator = obj4.GetComponentInChildren<Animator>();
-        MouseSet.playerRender = obj4.GetComponentInChildren<SkinnedMeshRenderer>();
-        AimSet.aimIK = obj4.GetComponentInChildren<AimIK>();
+        var kitchenPlayer = NGUITools.AddChild(KitchenPos.gameObject, KitchenPlayers[playerid]);
+        MouseSet.PlayerAnimator = kitchenPlayer.GetComponentInChildren<Animator>();
+        MouseSet.playerRender = kitchenPlayer.GetComponentInChildren<SkinnedMeshRenderer>();
+        AimSet.aimIK = kitchenPlayer.GetComponentInChildren<AimIK>();
         MouseSet.AimIKSet = AimSet.aimIK;
-        AimSet.pin = obj4.transform.Find("PunchPin");
+        AimSet.pin = kitchenPlayer.transform.Find("PunchPin");
 
         NGUITools.DestroyChildren(DressPos);
-        var obj6 = NGUITools.AddChild(DressPos.gameObject, DressPlayers[playerid]);
-        var HatPoint = obj6.GetComponentInChildren<PlayerDressPoint>();
+        var dressPlayer = NGUITools.AddChild(DressPos.gameObject, DressPlayers[playerid]);
+        var HatPoint = dressPlayer.GetComponentInChildren<PlayerDressPoint>();
         //Change Hat
-        ReplacFurnitureReaction tempdress = HatReaction.reactions[0] as ReplacFurnitureReaction;
-        tempdress.replacefurnitureparent[0] = HatPoint.HatCollect;
+        ReplacFurnitureReaction hatReplace = HatReaction.reactions[0] as ReplacFurnitureReaction;
+        hatReplace.replacefurnitureparent[0] = HatPoint.HatCollect;
        
-        ReplacFurnitureReaction tempGlasses = GlassesReaction.reactions[0] as ReplacFurnitureReaction;
-        tempGlasses.replacefurnitureparent[0] = HatPoint.GlassesCollect;
-        ReplacFurnitureReaction tempSkin = SkinReaction.reactions[0] as ReplacFurnitureReaction;
-        tempSkin.replacefurnitureparent[0] = HatPoint.SkinCollect;
+        ReplacFurnitureReaction glassesReplace = GlassesReaction.reactions[0] as ReplacFurnitureReaction;
+        glassesReplace.replacefurnitureparent[0] = HatPoint.GlassesCollect;
+        ReplacFurnitureReaction skinReplace = SkinReaction.reactions[0] as ReplacFurnitureReaction;
+        skinReplace.replacefurnitureparent[0] = HatPoint.SkinCollect;
 
         if (playerid == 0)
         {
-            tempdress.AddHat = "";
-            tempGlasses.AddGlasses = "";
+            hatReplace.AddHat = "";
+            glassesReplace.AddGlasses = "";
         }
         else if (playerid == 1)
         {
-            tempdress.AddHat = "_BullDog";
-            tempGlasses.AddGlasses = "_BullDog";
+            hatReplace.AddHat = "_BullDog";
+            glassesReplace.AddGlasses = "_BullDog";
         }
         else if (playerid == 2)
         {
-            tempdress.AddHat = "_Cocker";
-            tempGlasses.AddGlasses = "_Cocker";
+            hatReplace.AddHat = "_Cocker";
+            glassesReplace.AddGlasses = "_Cocker";
         }
         else if (playerid == 3)
         {
-            tempdress.AddHat = "_Malamute";
-            tempGlasses.AddGlasses = "_BullDog";
+            hatReplace.AddHat = "_Malamute";
+            glassesReplace.AddGlasses = "_BullDog";
         }
         else if (playerid == 4)
         {
-            tempdress.AddHat = "_Shihtzu";
-            tempGlasses.AddGlasses = "_Cocker";
+            hatReplace.AddHat = "_Shihtzu";
+            glassesReplace.AddGlasses = "_Cocker";
         }
         else if (playerid == 5)
         {
-            tempdress.AddHat = "_Third";
-            tempGlasses.AddGlasses = "_Third";
+            hatReplace.AddHat = "_Third";
+            glassesReplace.AddGlasses = "_Third";
         }
         else if (playerid == 6)
         {
-            tempdress.AddHat = "_Third";
-            tempGlasses.AddGlasses = "_Third";
+            hatReplace.AddHat = "_Third";
+            glassesReplace.AddGlasses = "_Third";
         }
         else if (playerid == 7)
         {
-            tempdress.AddHat = "_Third";
-            tempGlasses.AddGlasses = "_Third";
+            hatReplace.AddHat = "_Third";
+            glassesReplace.AddGlasses = "_Third";
         }
         else if (playerid == 8)
         {
-            tempdress.AddHat = "_Third";
-            tempGlasses.AddGlasses = "_Third";
+            hatReplace.AddHat = "_Third";
+            glassesReplace.AddGlasses = "_Third";
         }
     }
 
