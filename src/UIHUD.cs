@@ -34,12 +34,12 @@ public class UIHUD : MonoBehaviour
         playerstatemanager = FindObjectOfType<PlayerStateManager>();
         ScreenShot = GetComponent<ScreenShotControl>();
 
-        // A stored room number of -2 is replaced before Start reads the current room: -1 in select
-        // mode, otherwise 0.
+        // A stored room number of -2 is replaced before Start reads the current room: SelectRoom in
+        // select mode, otherwise OutDoor.
         if (IsSelectMode && PlayerPrefsKey.CurrentRoomNumber == -2)
-            PlayerPrefsKey.CurrentRoomNumber = -1;
+            PlayerPrefsKey.CurrentRoomNumber = (int)PlayerStateManager.Room.SelectRoom;
         else if (PlayerPrefsKey.CurrentRoomNumber == -2)
-            PlayerPrefsKey.CurrentRoomNumber = 0;
+            PlayerPrefsKey.CurrentRoomNumber = (int)PlayerStateManager.Room.OutDoor;
     }
 
     void Start()
@@ -160,11 +160,11 @@ public class UIHUD : MonoBehaviour
         ChangePlayerStateValue(button_bedroom, playerstatemanager.PlayerValueSleep, _is_first);
     }
 
-    void ChangeButtonBgFront(Transform _obj)
+    void ChangeButtonBgFront(Transform _button)
     {
         // The sprite name is a fixed prefix plus the player keyword, so each keyword needs a
         // matching sprite in the atlas.
-        _obj.Find("SpriteFront").GetComponent<UISprite>().spriteName = "DownBgFront" + PlayerPrefsKey.GetPlayerkeyWords();
+        _button.Find("SpriteFront").GetComponent<UISprite>().spriteName = "DownBgFront" + PlayerPrefsKey.GetPlayerkeyWords();
     }
 
 
@@ -200,18 +200,18 @@ public class UIHUD : MonoBehaviour
     /// <summary>
     /// 更改数值大小
     /// </summary>
-    /// <param name="_button"></param>
+    /// <param name="_progress_bar"></param>
     /// <param name="_current_value"></param>
     /// <param name="_next_value"></param>
-    void ChangeValue(Transform _button, float _current_value, float _next_value,bool _is_level = false)
+    void ChangeValue(Transform _progress_bar, float _current_value, float _next_value,bool _is_back_bar = false)
     {
-        var _tween = _button.GetComponent<TweenFill>();
+        var _tween = _progress_bar.GetComponent<TweenFill>();
         _tween.enabled = true;
         _tween.from = _current_value;
         _tween.to = _next_value;
         // Duration scales with the distance moved: 10 s per full bar for need bars and 5 s for the
         // back bar. For example, 0.8→0.5 takes 3 s, or 1.5 s.
-        if (_is_level)
+        if (_is_back_bar)
             _tween.duration = Mathf.Abs(_current_value - _next_value) * 5;
         else
             _tween.duration = Mathf.Abs(_current_value - _next_value) * 10;
@@ -221,18 +221,18 @@ public class UIHUD : MonoBehaviour
 
         // Only the front bar drives the percentage label. Starting it for the back bar too would
         // run two coroutines on the same label.
-        if (!_is_level)
-            StartCoroutine(ChangeLabelValue(_button,_next_value));
+        if (!_is_back_bar)
+            StartCoroutine(ChangeLabelValue(_progress_bar,_next_value));
     }
     /// <summary>
     /// 设置等级值
     /// </summary>
-    /// <param name="_button"></param>
+    /// <param name="_progress_bar"></param>
     /// <param name="_current_value"></param>
     /// <param name="_next_value"></param>
-    void ChangeLevelValue(Transform _button, float _current_value, float _next_value)
+    void ChangeLevelValue(Transform _progress_bar, float _current_value, float _next_value)
     {
-        var _tween = _button.GetComponent<TweenFill>();
+        var _tween = _progress_bar.GetComponent<TweenFill>();
         _tween.enabled = true;
         LevelFill = _tween;
         value_next = _next_value;
@@ -293,16 +293,16 @@ public class UIHUD : MonoBehaviour
     /// <summary>
     /// 显示数值
     /// </summary>
-    /// <param name="_button"></param>
+    /// <param name="_progress_bar"></param>
     /// <param name="_next_value"></param>
     /// <returns></returns>
-    IEnumerator ChangeLabelValue(Transform _button,float _next_value)
+    IEnumerator ChangeLabelValue(Transform _progress_bar,float _next_value)
     {
-        UILabel _label = _button.parent.Find("CurrentValue").GetComponent<UILabel>();
+        UILabel _label = _progress_bar.parent.Find("CurrentValue").GetComponent<UILabel>();
         _label.gameObject.SetActive(true);
         _label.alpha = 1;
-        UISprite _sprite = _button.GetComponent<UISprite>();
-        TweenFill _tween = _button.GetComponent<TweenFill>();
+        UISprite _sprite = _progress_bar.GetComponent<UISprite>();
+        TweenFill _tween = _progress_bar.GetComponent<TweenFill>();
         // The label follows the animated fill, polled every 0.2 s and truncated, so 0.456 shows
         // "45%". The loop ends once the fill tween has finished, also after a later refresh
         // retargeted it.
@@ -907,9 +907,9 @@ public class UIHUD : MonoBehaviour
         {
             // The upper bound is exclusive, so values are 0–2. After the first visit an
             // interstitial is shown about one time in three.
-            int _isshow = Random.Range(0, 3);
+            int _ads_roll = Random.Range(0, 3);
 
-            if(MobileAdsManager.Instance && MobileAdsManager.Instance.IsInterstitialReady && _isshow == 1)
+            if(MobileAdsManager.Instance && MobileAdsManager.Instance.IsInterstitialReady && _ads_roll == 1)
             {
                 // The scene name goes to the ad manager here instead of being loaded directly.
                 MobileAdsManager.Instance.ShowInterstitialAds("Games");

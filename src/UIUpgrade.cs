@@ -72,8 +72,8 @@ public class UIUpgrade : MonoBehaviour {
 			MobileAdsManager.Instance.ShowBannerAds(TextAnchor.UpperCenter);
 		}
 		gameObject.SetActive(false);
-		// The more-apps button comes back only outside rooms 0 and 4.
-		if (MoreAppsHandler.Instance != null && PlayerPrefsKey.CurrentRoomNumber != 0 && PlayerPrefsKey.CurrentRoomNumber != 4) {
+		// The more-apps button comes back only outside the outdoor and dress rooms.
+		if (MoreAppsHandler.Instance != null && PlayerPrefsKey.CurrentRoomNumber != (int)PlayerStateManager.Room.OutDoor && PlayerPrefsKey.CurrentRoomNumber != (int)PlayerStateManager.Room.DressRoom) {
 			MoreAppsHandler.Instance.ShowButton();
 		}
 	}
@@ -88,12 +88,12 @@ public class UIUpgrade : MonoBehaviour {
 		GetFurinTureList(_replaceFurniturereaction_livingroom, _level);
 		GetFurinTureList(_replaceFurniturereaction_kitchenroom, _level);
 		GetFurinTureList(_replaceFurniturereaction_dressroom, _level);
-		// GetFurinTureList adds at most one entry per room array, so num is between 0 and 4. The
+		// GetFurinTureList adds at most one entry per room array, so row_count is between 0 and 4. The
 		// four height cases cover every value.
-		int num = furinturetypename.Count;
+		int row_count = furinturetypename.Count;
 		for (int i = 0; i < unlocked.Length; i++)
 		{
-			if (i < num)
+			if (i < row_count)
 			{
 				unlocked[i].SetActive(true);
 				// Row i shows the i-th room that has a match, in the order bedroom, living room,
@@ -106,9 +106,9 @@ public class UIUpgrade : MonoBehaviour {
 			{
 				unlocked[i].SetActive(false);
 			}
-			// BGDown sizing depends only on num, so it is the same on every pass; with no rows
+			// BGDown sizing depends only on row_count, so it is the same on every pass; with no rows
 			// BGDown is hidden.
-			if (num == 0)
+			if (row_count == 0)
 			{
 				if (BGDown.activeSelf)
 				{
@@ -119,22 +119,22 @@ public class UIUpgrade : MonoBehaviour {
 			{
 				BGDown.SetActive(true);
 			}
-			if (num == 1)
+			if (row_count == 1)
 			{
 				BGDown.GetComponent<UI2DSprite>().height = 300;
 				BGDown.transform.localPosition = new Vector3(0, 87, 0);
 			}
-			else if (num == 2)
+			else if (row_count == 2)
 			{
 				BGDown.GetComponent<UI2DSprite>().height = 370;
 				BGDown.transform.localPosition = new Vector3(0, 87, 0);
 			}
-			else if (num == 3)
+			else if (row_count == 3)
 			{
 				BGDown.GetComponent<UI2DSprite>().height = 465;
 				BGDown.transform.localPosition = new Vector3(0, 87, 0);
 			}
-			else if (num == 4)
+			else if (row_count == 4)
 			{
 				BGDown.GetComponent<UI2DSprite>().height = 540;
 				BGDown.transform.localPosition = new Vector3(0, 160, 0);
@@ -164,7 +164,7 @@ public class UIUpgrade : MonoBehaviour {
 		string furtnture_type_name = string.Empty;
 		string furtnture_scene_name = string.Empty;
 		string furtnturename = string.Empty;
-		int num = 0;
+		int match_count = 0;
 		foreach (ReactionCollection item in _reaction_list)
         {
 			if(item == null)
@@ -188,19 +188,19 @@ public class UIUpgrade : MonoBehaviour {
 					{
 						furtnturename = item_.furniture_name;
 					}
-					num += 1;
+					match_count += 1;
 				}
 
 				// Runs for every furniture item, matching or not, each time the panel is shown.
 				item_.SpecificInit();
 			}
 		}
-		if (num != 0)
+		if (match_count != 0)
 		{
 			furinturetypename.Add(furtnture_type_name);
 			furinturescenename.Add(furtnture_scene_name);
 			furinturename.Add(furtnturename);
-			furtnturenum.Add(num);
+			furtnturenum.Add(match_count);
 		}
 	}
 
