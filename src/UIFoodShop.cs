@@ -156,9 +156,9 @@ public class UIFoodShop : MonoBehaviour
 		panelshop.transform.Find("Panel").transform.Find("FoodShopBg").transform.DOLocalMoveX (-600, 0.4f, true).OnComplete (()=>PanelShopMoveEnd(false));
 	}
 	// 购物界面移动回调
-	void PanelShopMoveEnd(bool _is_value)
+	void PanelShopMoveEnd(bool _is_active)
 	{
-		panelshop.SetActive(_is_value);
+		panelshop.SetActive(_is_active);
 	}
 
 	// 显示食物界面
@@ -257,12 +257,12 @@ public class UIFoodShop : MonoBehaviour
             foodlist [current_panel_tag].transform.DOLocalMoveX (0, 0.4f);
 			// After paging left, the page just left is at current + 1, wrapping from the last page
 			// to 0. It is deactivated once it has slid out.
-			int left_tag = current_panel_tag + 1;
-            if (left_tag > foodlist.Length - 1)
+			int previous_tag = current_panel_tag + 1;
+            if (previous_tag > foodlist.Length - 1)
             {
-                left_tag = 0;
+                previous_tag = 0;
             }
-			foodlist [left_tag].transform.DOLocalMoveX (5, 0.4f).OnComplete (() => FoodListMoveEnd (foodlist [left_tag]));
+			foodlist [previous_tag].transform.DOLocalMoveX (5, 0.4f).OnComplete (() => FoodListMoveEnd (foodlist [previous_tag]));
             if (cart.activeSelf)
                 cart.transform.DOShakePosition(0.4f, new Vector3(1, 0, 0), 1,90);
 		}
@@ -272,12 +272,12 @@ public class UIFoodShop : MonoBehaviour
 			foodlist [current_panel_tag].transform.localPosition = new Vector3(5, 0, 0);
             foodlist [current_panel_tag].transform.DOLocalMoveX (0, 0.4f);
 			// After paging right, the page just left is at current - 1, wrapping to the last page.
-			int right_tag = current_panel_tag - 1;
-            if(right_tag < 0)
+			int previous_tag = current_panel_tag - 1;
+            if(previous_tag < 0)
             {
-                right_tag = foodlist.Length - 1;
+                previous_tag = foodlist.Length - 1;
             }
-            foodlist[right_tag].transform.DOLocalMoveX(-5, 0.4f).OnComplete(()=>FoodListMoveEnd(foodlist[right_tag]));
+            foodlist[previous_tag].transform.DOLocalMoveX(-5, 0.4f).OnComplete(()=>FoodListMoveEnd(foodlist[previous_tag]));
             if (cart.activeSelf)
                 cart.transform.DOShakePosition (0.4f, new Vector3 (-1, 0, 0), 1,90);
 		}
@@ -311,11 +311,11 @@ public class UIFoodShop : MonoBehaviour
 		// The copy starts at the picked item's position and jumps into the cart. It lands at an x
 		// offset of -0.5 to 0.5 and 1.2 to 1.7 above the cart. It is tracked so CleanSnapFood can
 		// destroy it on exit.
-		GameObject obj = Instantiate (_obj);
-		obj.transform.parent = cart.transform;
-		obj.transform.position = _obj.transform.position;
-		obj.transform.DOJump(cart.transform.position + new Vector3 (UnityEngine.Random.Range (-0.5f, 0.5f), 1.2f + UnityEngine.Random.Range(0, 0.5f), 0), 3, 1, 0.6f);
-		snap_food_list.Add(obj);
+		GameObject snap_food = Instantiate (_obj);
+		snap_food.transform.parent = cart.transform;
+		snap_food.transform.position = _obj.transform.position;
+		snap_food.transform.DOJump(cart.transform.position + new Vector3 (UnityEngine.Random.Range (-0.5f, 0.5f), 1.2f + UnityEngine.Random.Range(0, 0.5f), 0), 3, 1, 0.6f);
+		snap_food_list.Add(snap_food);
 	}
     void CleanSnapFood ()
     {

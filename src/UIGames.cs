@@ -14,7 +14,7 @@ public class UIGames : MonoBehaviour {
 	public GameObject TopBanner;
 	public GameObject LoadingPanel;
     public GameObject LoadAniPanel;
-    string SmallGameIndex;
+    string SmallGameScene;
     public GameObject NoEnergyPanel;
     public UILabel Content;
     public GameObject Video;
@@ -61,10 +61,10 @@ public class UIGames : MonoBehaviour {
 		}
     }   
 
-	public void SelectGames(string number)
+	public void SelectGames(string sceneName)
 	{        
         // Stored before the energy check, so a refill can retry the same game.
-        SmallGameIndex = number;
+        SmallGameScene = sceneName;
 
         // At 30 or below, the game does not start.
         if (PlayerPrefsKey.GetStateSleepData() <= 30)
@@ -76,7 +76,7 @@ public class UIGames : MonoBehaviour {
         if (MobileAdsManager.Instance)
             MobileAdsManager.Instance.HideBannerAds();
 		LoadingPanel.SetActive(true);
-		SceneManager.LoadSceneAsync(number);
+		SceneManager.LoadSceneAsync(sceneName);
     }
 
 	public void OpenGameLink(string indexSet)
@@ -147,12 +147,12 @@ public class UIGames : MonoBehaviour {
         CloseEnergy();
         // Adds 50, capped at 100: 20 becomes 70, and 80 becomes 100. SelectGames then checks the
         // energy again.
-        float value = PlayerPrefsKey.GetStateSleepData();
-        value += 50;
-        if (value > 100)
-            value = 100;
-        PlayerPrefsKey.SetStateSleepData(value);
-        SelectGames(SmallGameIndex);
+        float energy = PlayerPrefsKey.GetStateSleepData();
+        energy += 50;
+        if (energy > 100)
+            energy = 100;
+        PlayerPrefsKey.SetStateSleepData(energy);
+        SelectGames(SmallGameScene);
     }
 
     public void BuyEnergy()
@@ -162,12 +162,12 @@ public class UIGames : MonoBehaviour {
         {
             PlayerPrefsKey.AddGameCoins(-100);
             CloseEnergy();
-            float value = PlayerPrefsKey.GetStateSleepData();
-            value += 50;
-            if (value > 100)
-                value = 100;
-            PlayerPrefsKey.SetStateSleepData(value);
-            SelectGames(SmallGameIndex);
+            float energy = PlayerPrefsKey.GetStateSleepData();
+            energy += 50;
+            if (energy > 100)
+                energy = 100;
+            PlayerPrefsKey.SetStateSleepData(energy);
+            SelectGames(SmallGameScene);
         }
     }  
     // Update is called once per frame

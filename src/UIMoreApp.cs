@@ -56,9 +56,9 @@ public class UIMoreApp : MonoBehaviour
 	{
 		// The button name must be a plain integer inside the array bounds, or Parse throws
 		// FormatException or the lookup throws IndexOutOfRangeException.
-		int str = int.Parse(ButtonName);
+		int appIndex = int.Parse(ButtonName);
 		// OpenDownLoadPanel looks the id up again in its own list to pick the name, icon and
 		// poster.
-		DownLoad.OpenDownLoadPanel(moreApp[str]);
+		DownLoad.OpenDownLoadPanel(moreApp[appIndex]);
 	}
 }

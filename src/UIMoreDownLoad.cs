@@ -154,22 +154,22 @@ public class UIMoreDownLoad : MonoBehaviour
 	{
 		GameLink = link;
 		DownLoadPanel.SetActive(true);
-		// An id not found in GamesList leaves num at 0, so the panel shows the first game's name,
+		// An id not found in GamesList leaves gameIndex at 0, so the panel shows the first game's name,
 		// icon and poster while GameLink still holds the requested id.
-		int num = 0;
+		int gameIndex = 0;
 		for(int i=0;i<GamesList.Length;i++)
 		{
 			if(link == GamesList[i])
 			{
-				num = i;
+				gameIndex = i;
 				break;
 			}
 		}
-		GameName.text = GameNames[num];
-		GameIcon.spriteName = GameIconLink[num];
+		GameName.text = GameNames[gameIndex];
+		GameIcon.spriteName = GameIconLink[gameIndex];
 		// The poster is loaded by display name from a Resources/DownLoad folder, so renaming an
 		// entry in GameNames needs the texture renamed too. A missing file gives a null texture.
-		GamePoster.mainTexture = Resources.Load("DownLoad/"+GameNames[num],typeof(Texture)) as Texture;
+		GamePoster.mainTexture = Resources.Load("DownLoad/"+GameNames[gameIndex],typeof(Texture)) as Texture;
 	}
 	
 	public void CloseDownLoadPanel()

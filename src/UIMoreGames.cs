@@ -8,7 +8,7 @@ public class UIMoreGames : MonoBehaviour
 	
 	public GameObject CloseButton;
 	
-	private int CurrentIndex2;
+	private int CurrentIndex;
 	
 	private string[] GameLink = new string[]{
 	"com.friends.catbubble",
@@ -24,9 +24,9 @@ public class UIMoreGames : MonoBehaviour
 	private void DelayShow()
 	{
 		// One panel at random; ClickDownLoad opens its link. The buttons come after a short delay.
-		CurrentIndex2 = Random.Range(0, MorePanel.Length);
+		CurrentIndex = Random.Range(0, MorePanel.Length);
 		for (int i = 0; i < MorePanel.Length; i++)
-			MorePanel[i].SetActive(i == CurrentIndex2);
+			MorePanel[i].SetActive(i == CurrentIndex);
 		PlayerPrefsKey.IsShowNativeMore = true;
 		ClickButton.SetActive(false);
 		CloseButton.SetActive(false);
@@ -41,7 +41,7 @@ public class UIMoreGames : MonoBehaviour
 	
 	public void ClickDownLoad()
 	{
-		Application.OpenURL("market://details?id="+GameLink[CurrentIndex2]);
+		Application.OpenURL("market://details?id="+GameLink[CurrentIndex]);
 	}
 	
 	public void CloseMore()

@@ -85,10 +85,10 @@ public class UIOutDoor : MonoBehaviour
 		if(PlayerPrefsKey.IsMouseOverUGUI)
 			return;
 		
-		int str = int.Parse(name);
+		int action = int.Parse(name);
         // Action 4 is gated by a rewarded video until it has been watched once. The unlock is
         // stored in PlayerPrefs as Action_4 = 1.
-        if (str == 4)
+        if (action == 4)
         {
             if (AdsIcon != null && AdsIcon.activeSelf)
             {
@@ -148,10 +148,10 @@ public class UIOutDoor : MonoBehaviour
 		if(PlayerPrefsKey.IsMouseOverUGUI)
 			return;
 		
-		int str = int.Parse(ButtonName);
+		int appIndex = int.Parse(ButtonName);
 		// The button name must be an integer index into moreApp, which holds full store URLs, not
 		// bare ids.
-		Application.OpenURL(moreApp[str]);
+		Application.OpenURL(moreApp[appIndex]);
 	}
 	
 	public void ShowRatePanel()

@@ -31,7 +31,7 @@ public class UIWalkScene : MonoBehaviour
     Transform PlayerTrans;
 
     [Header("Scripts")]
-    VehicleController   VehcleTemp;
+    VehicleController   CurrentVehicle;
     InputSystem         InputSet;
     ThemeEnterControl   ThemeControl;
     PlayerMove          PlayerSet;
@@ -65,24 +65,24 @@ public class UIWalkScene : MonoBehaviour
     }
 
     #region ========== Car Part ==========
-    public void ShowEnterButton(VehicleController vel)
+    public void ShowEnterButton(VehicleController vehicle)
     {
         CarButton.SetActive(true);
-        VehcleTemp = vel;
+        CurrentVehicle = vehicle;
     }
 
     public void HideEnterButton()
     {
         CarButton.SetActive(false);
         // Clearing the vehicle makes a late EnterCar click do nothing.
-        VehcleTemp = null;
+        CurrentVehicle = null;
     }
 
     public void EnterCar()
     {
         PlayAudio(ClickClip);
 
-        if(VehcleTemp != null)
+        if(CurrentVehicle != null)
         {
             PlayerSet.SetState(true);
             CarButton.SetActive(false);
@@ -91,7 +91,7 @@ public class UIWalkScene : MonoBehaviour
             // A jump in progress is ended with Land before the player is moved into the car.
             if(PlayerAni.GetCurrentAnimatorStateInfo(0).IsTag("Jump")) { PlayerAni.SetTrigger("Land"); }
             PlayerSet.SetSkinState(true);
-            InputSet.EnterCar(VehcleTemp, PlayerTrans, PlayerSet);
+            InputSet.EnterCar(CurrentVehicle, PlayerTrans, PlayerSet);
         }
     }
 
@@ -99,11 +99,11 @@ public class UIWalkScene : MonoBehaviour
     {
         PlayAudio(ClickClip);
 
-        if (VehcleTemp != null && PlayerSet.IsInCar)
+        if (CurrentVehicle != null && PlayerSet.IsInCar)
         {
             GetOffButton.SetActive(false);
             PlayerSet.SetSkinState(false);
-            InputSet.GetOffCar(VehcleTemp, PlayerTrans, PlayerSet);
+            InputSet.GetOffCar(CurrentVehicle, PlayerTrans, PlayerSet);
         }
     }
 
@@ -112,11 +112,11 @@ public class UIWalkScene : MonoBehaviour
     /// </summary>
     public void GetOffCarWater()
     {
-        if (VehcleTemp != null && PlayerSet.IsInCar)
+        if (CurrentVehicle != null && PlayerSet.IsInCar)
         {
             GetOffButton.SetActive(false);
             PlayerSet.SetSkinState(false);
-            InputSet.GetOffCar(VehcleTemp, PlayerTrans, PlayerSet);
+            InputSet.GetOffCar(CurrentVehicle, PlayerTrans, PlayerSet);
         }
     }
     #endregion
