@@ -44,18 +44,18 @@ public class PlayerDressControl : MonoBehaviour {
         InitWings(skinPath);
     }
 
-    private void InitHat(string HatNameTemp)
+    private void InitHat(string HatPath)
     {
         // An empty saved path still clears the hat point before returning, which removes any worn
         // hat.
-        if (HatNameTemp.CompareTo(HatName) != 0)
+        if (HatPath.CompareTo(HatName) != 0)
         {
             NGUITools.DestroyChildren(HatPoint);
-            HatName = HatNameTemp;
-            if (string.IsNullOrEmpty(HatNameTemp)) return;
+            HatName = HatPath;
+            if (string.IsNullOrEmpty(HatPath)) return;
             // The breed suffix is appended to the saved path. For example, "X" with AddHat
             // "_BullDog" loads "X_BullDog". AddHat must be set before this object is enabled.
-            var HatObject = Instantiate(Resources.Load(HatNameTemp + AddHat, typeof(GameObject))) as GameObject;
+            var HatObject = Instantiate(Resources.Load(HatPath + AddHat, typeof(GameObject))) as GameObject;
             HatObject.SetActive(true);
             // Zeroing the local transform after parenting places the prefab exactly on the attach
             // point at unit scale.
@@ -66,23 +66,23 @@ public class PlayerDressControl : MonoBehaviour {
         }
     }
 
-    private void InitGlasses(string GlassNameTemp)
+    private void InitGlasses(string GlassesPath)
     {
-        if (GlassNameTemp.CompareTo(GlassesName) != 0)
+        if (GlassesPath.CompareTo(GlassesName) != 0)
         {
             NGUITools.DestroyChildren(GlassesPoint);
-            GlassesName = GlassNameTemp;
-            if (string.IsNullOrEmpty(GlassNameTemp)) return;
-            var HatObject = Instantiate(Resources.Load(GlassNameTemp + AddGlasses, typeof(GameObject))) as GameObject;
-            HatObject.SetActive(true);
-            HatObject.transform.parent = GlassesPoint;
-            HatObject.transform.localPosition = Vector3.zero;
-            HatObject.transform.localScale = Vector3.one;
-            HatObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
+            GlassesName = GlassesPath;
+            if (string.IsNullOrEmpty(GlassesPath)) return;
+            var GlassesObject = Instantiate(Resources.Load(GlassesPath + AddGlasses, typeof(GameObject))) as GameObject;
+            GlassesObject.SetActive(true);
+            GlassesObject.transform.parent = GlassesPoint;
+            GlassesObject.transform.localPosition = Vector3.zero;
+            GlassesObject.transform.localScale = Vector3.one;
+            GlassesObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
         }
     }
 
-    void InitBody(string SkinNameTemp)
+    void InitBody(string SkinPath)
     {
         if (BodyRender == null) return;
         if (IsShadowType)
@@ -91,21 +91,21 @@ public class PlayerDressControl : MonoBehaviour {
             // example, "A/B" becomes "Skin_Walk/B". Paths with any other number of slashes are
             // left as they are. The rewrite happens before the cache compare, so the cache stores
             // the rewritten path.
-            string[] temp = SkinNameTemp.Split('/');
-            if (temp.Length == 2)
+            string[] pathParts = SkinPath.Split('/');
+            if (pathParts.Length == 2)
             {
-                SkinNameTemp = "Skin_Walk/" + temp[1];
+                SkinPath = "Skin_Walk/" + pathParts[1];
             }
         }
-        if (SkinNameTemp.CompareTo(SkinName) != 0)
+        if (SkinPath.CompareTo(SkinName) != 0)
         {
-            if (string.IsNullOrEmpty(SkinNameTemp))
+            if (string.IsNullOrEmpty(SkinPath))
                 return;
-            SkinName = SkinNameTemp;
+            SkinName = SkinPath;
             Material[] mat = BodyRender.materials;
             // Only material slot 0 is replaced. The copied array has to be assigned back to take
             // effect.
-            mat[0] = Resources.Load(SkinNameTemp, typeof(Material)) as Material;
+            mat[0] = Resources.Load(SkinPath, typeof(Material)) as Material;
             BodyRender.materials = mat;
         }
     }
@@ -113,43 +113,43 @@ public class PlayerDressControl : MonoBehaviour {
     /// <summary>
     /// Wings use the same saved skin path as the body, and every wing renderer gets that material.
     /// </summary>
-    void InitWings(string WingNameTemp)
+    void InitWings(string WingPath)
     {
         if (WingsRender.Length == 0) return;
-        if (WingNameTemp.CompareTo(WingName) != 0)
+        if (WingPath.CompareTo(WingName) != 0)
         {
-            if (string.IsNullOrEmpty(WingNameTemp))
+            if (string.IsNullOrEmpty(WingPath))
                 return;
             for (int i = 0; i < WingsRender.Length; i++)
             {
-                WingName = WingNameTemp;
+                WingName = WingPath;
                 Material mat = WingsRender[i].material;
-                mat = Resources.Load(WingNameTemp, typeof(Material)) as Material;
+                mat = Resources.Load(WingPath, typeof(Material)) as Material;
                 WingsRender[i].material = mat;
             }
            
         }
     }
 
-    void InitEye(string EyeTemp)
+    void InitEye(string EyePath)
     {
-        if (EyeTemp.CompareTo(EyeName) != 0)
+        if (EyePath.CompareTo(EyeName) != 0)
         {
-            if (string.IsNullOrEmpty(EyeTemp))
+            if (string.IsNullOrEmpty(EyePath))
                 return;
             if (EyeRender != null)
             {
-                EyeName = EyeTemp;
+                EyeName = EyePath;
                 Material[] mat = EyeRender.materials;
                 // Renderers with several slots take the eye material in slot 1. Single-slot
                 // renderers take it in slot 0.
                 if (mat.Length > 1)
                 {
-                    mat[1] = Resources.Load(EyeTemp, typeof(Material)) as Material;
+                    mat[1] = Resources.Load(EyePath, typeof(Material)) as Material;
                 }
                 else
                 {
-                    mat[0] = Resources.Load(EyeTemp, typeof(Material)) as Material;
+                    mat[0] = Resources.Load(EyePath, typeof(Material)) as Material;
                 }
                 EyeRender.materials = mat;
             }
@@ -159,7 +159,7 @@ public class PlayerDressControl : MonoBehaviour {
                 Material mat = EyeMeshRender[0].material;
 
                 // Loaded once and shared by every eye mesh renderer.
-                mat = Resources.Load(EyeTemp, typeof(Material)) as Material;
+                mat = Resources.Load(EyePath, typeof(Material)) as Material;
                 for (int i = 0; i < EyeMeshRender.Length; i++)
                 {
                     EyeMeshRender[i].material = mat;

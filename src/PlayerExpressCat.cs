@@ -123,21 +123,21 @@ public class PlayerExpressCat : MonoBehaviour {
         // "Skins/Cat2" with shape "Sad" loads "Textures/Cat2/Sad". The saved skin therefore needs
         // a slash.
         string skinPath = PlayerPrefs.GetString("PlayerSkin", string.Empty);
-        string eyepath = string.Empty;
+        string facePath = string.Empty;
         if (string.IsNullOrEmpty(skinPath))
         {
             if (PlayerPrefsKey.PlayerIsSleep) {
-                eyepath = string.Empty;
+                facePath = string.Empty;
             } else {
-                eyepath = "Textures/Skin_1";
+                facePath = "Textures/Skin_1";
             }
         }
         else
         {
-            string[] temp = skinPath.Split('/');
-            eyepath = "Textures/"+temp[1];           
+            string[] pathParts = skinPath.Split('/');
+            facePath = "Textures/"+pathParts[1];           
         }
-        return eyepath;
+        return facePath;
     }
 
     private bool IsSad
@@ -145,12 +145,12 @@ public class PlayerExpressCat : MonoBehaviour {
         get
         {
             float fhunger = PlayerPrefsKey.GetStateHungerData();
-            float fwash = PlayerPrefsKey.GetStateSleepData();
+            float fsleep = PlayerPrefsKey.GetStateSleepData();
             float fmoode = PlayerPrefsKey.GetStateHappyData();
 
             // Any one stat at or below 30 makes the pet sad. For example, hunger 31, sleep 31 and
             // happy 30 give a sad face.
-            if (fhunger <= 30 || fwash <= 30 || fmoode <= 30)
+            if (fhunger <= 30 || fsleep <= 30 || fmoode <= 30)
             {
                 return true;
             }

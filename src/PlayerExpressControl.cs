@@ -174,11 +174,11 @@ public class PlayerExpressControl : MonoBehaviour {
         get
         {
             float fhunger = PlayerPrefsKey.GetStateHungerData();
-            float fwash = PlayerPrefsKey.GetStateSleepData();
+            float fsleep = PlayerPrefsKey.GetStateSleepData();
             float fmoode = PlayerPrefsKey.GetStateHappyData();
 
             // Any one stat at or below 30 selects Sad. Otherwise the pet smiles.
-            if (fhunger <= 30 || fwash <= 30 || fmoode <= 30)
+            if (fhunger <= 30 || fsleep <= 30 || fmoode <= 30)
             {
                 return true;
             }

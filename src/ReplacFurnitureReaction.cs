@@ -44,12 +44,12 @@ public class ReplacFurnitureReaction : Reaction {
 				NGUITools.DestroyChildren (_parent.transform);
 				if (string.IsNullOrEmpty (_data.furniture_material))
 					continue;
-				GameObject _obj = Instantiate (Resources.Load (_data.furniture_material + _add, typeof(GameObject))) as GameObject;
-				_obj.SetActive (true);
-				_obj.transform.parent = _parent.transform;
-				_obj.transform.localPosition = Vector3.zero;
-				_obj.transform.localScale = Vector3.one;
-				_obj.transform.localRotation = Quaternion.identity;
+				GameObject _piece = Instantiate (Resources.Load (_data.furniture_material + _add, typeof(GameObject))) as GameObject;
+				_piece.SetActive (true);
+				_piece.transform.parent = _parent.transform;
+				_piece.transform.localPosition = Vector3.zero;
+				_piece.transform.localScale = Vector3.one;
+				_piece.transform.localRotation = Quaternion.identity;
 			}
 		} else if (furnituretypename == "Skin" || furnituretypename == "Eye") {
 			PlayerChangeSet _changeset = FindObjectOfType<PlayerChangeSet> ();

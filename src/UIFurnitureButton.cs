@@ -12,9 +12,9 @@ public class UIFurnitureButton : MonoBehaviour {
 		uifurniturebutton = transform.parent.GetComponentsInChildren<UIFurnitureButton> ();
 		foreach (UIFurnitureButton _furnitureButton in uifurniturebutton) {
 			_furnitureButton.GetComponent<UIButton> ().normalSprite = "ButtonDown";
-			Animator _animation = _furnitureButton.GetComponent<Animator>();
-			if(_animation !=null)
-				_animation.enabled = false;
+			Animator _animator = _furnitureButton.GetComponent<Animator>();
+			if(_animator !=null)
+				_animator.enabled = false;
 		}
 	}
 
@@ -28,15 +28,15 @@ public class UIFurnitureButton : MonoBehaviour {
 		foreach (UIFurnitureButton _furnitureButton in uifurniturebutton) {
 			if(_furnitureButton == this){
 				_furnitureButton.GetComponent<UIButton>().normalSprite = "ButtonDownSelect";
-				Animator _animation = _furnitureButton.GetComponent<Animator>();
-				if(_animation !=null)
-					_animation.enabled = true;
+				Animator _animator = _furnitureButton.GetComponent<Animator>();
+				if(_animator !=null)
+					_animator.enabled = true;
 
 			}else{
 				_furnitureButton.GetComponent<UIButton> ().normalSprite = "ButtonDown";
-				Animator _animation = _furnitureButton.GetComponent<Animator>();
-				if(_animation !=null)
-					_animation.enabled = false;
+				Animator _animator = _furnitureButton.GetComponent<Animator>();
+				if(_animator !=null)
+					_animator.enabled = false;
 			}
 		}
 	}
