@@ -23,7 +23,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement{
 		private PlayerSoundControl Control;
 		private bool IsArrive;
 		private bool IsBack;
-		private float MaxTime;
+		private float WaitTime;
 		public Vector3 PlayerRotate = Vector3.zero;
 		private bool NotIdle;
 		public override void OnAwake()
@@ -43,7 +43,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement{
 				base.OnStart (); 				
 				IsArrive = false;
 				IsBack = false;
-				MaxTime = 0f;
+				WaitTime = 0f;
 				if (navMeshAgent.isOnNavMesh) {
 					navMeshAgent.destination = Target ();
 				}
@@ -68,28 +68,28 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement{
 				return TaskStatus.Success;
 			}
 			if (IsArrive) {
-				MaxTime += Time.deltaTime;
+				WaitTime += Time.deltaTime;
 				// After arriving, waits more than 1 s and until the UnHappy state has finished
 				// before heading back.
-				if(MaxTime>1f){
+				if(WaitTime>1f){
 					if (!catAni.GetCurrentAnimatorStateInfo (0).IsName ("UnHappy")) {
 						IsBack = true;
 						IsArrive = false;
 						navMeshAgent.enabled = true;
 						catAni.SetBool ("Run", true);
-						Vector3 vec = PlayerControl.PlayerPos.position;
-						vec.y = transform.position.y;
-						navMeshAgent.destination = vec;
+						Vector3 homePos = PlayerControl.PlayerPos.position;
+						homePos.y = transform.position.y;
+						navMeshAgent.destination = homePos;
 					}
 				}
 			} else if (!navMeshAgent.pathPending)
 			{ 
-				Vector3 vec = transform.position;
+				Vector3 currentPos = transform.position;
 				// Height is taken from the destination so that only horizontal distance counts.
 				// arriveDistance is compared with the squared distance, so 0.1 means about 0.32
 				// units.
-				vec.y = navMeshAgent.destination.y;
-				if (Vector3.SqrMagnitude(vec - navMeshAgent.destination) < arriveDistance.Value)
+				currentPos.y = navMeshAgent.destination.y;
+				if (Vector3.SqrMagnitude(currentPos - navMeshAgent.destination) < arriveDistance.Value)
 				{
 					if (IsBack) {
 						// Snaps exactly onto PlayerPos, because the agent only stops within
@@ -119,9 +119,9 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement{
 		}
 
 		private Vector3 Target(){	
-			Vector3 vec = Control.GetPos ();		
-			vec.y = transform.position.y;
-			return vec;
+			Vector3 targetPos = Control.GetPos ();		
+			targetPos.y = transform.position.y;
+			return targetPos;
 		}
 
 		//When the task is reset, default the values

@@ -16,8 +16,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 
 		public override TaskStatus OnUpdate()
 		{
-			int Random = UnityEngine.Random.Range (0, Probability);
-			if (Random == 0) {
+			int roll = UnityEngine.Random.Range (0, Probability);
+			if (roll == 0) {
 				return TaskStatus.Success;
 			} 
 			return TaskStatus.Failure;
