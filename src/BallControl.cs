@@ -90,8 +90,8 @@ public class BallControl : MonoBehaviour {
 			}			
 		}
 	}
-	void PlayRandomClip(AudioClip clips){
-		UIWalkScene.Instance.PlayAudio (clips);
+	void PlayRandomClip(AudioClip clip){
+		UIWalkScene.Instance.PlayAudio (clip);
 	}
 	public void OnTriggerExit(Collider other){
 		if(other.CompareTag("Player")){

@@ -98,14 +98,12 @@ public class SoccerAI : MonoBehaviour {
 
 	private float TargetDistance{
 		get{
-			float DIs = Vector3.Distance (transform.position, TargetPos.position);
-			return DIs;
+			return Vector3.Distance (transform.position, TargetPos.position);
 		}
 	}
 	private float IdleDistance{
 		get{
-			float DIs = Vector3.Distance (transform.position, IdlePos.position);
-			return DIs;
+			return Vector3.Distance (transform.position, IdlePos.position);
 		}
 	}
 
